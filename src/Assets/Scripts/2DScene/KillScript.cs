@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class KillScript : MonoBehaviour {
+    public float mKillTime;
+    void Start () {
+       Destroy(this.gameObject, mKillTime);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class KillVolume : MonoBehaviour {	
+	void Start () {
+	
+	}	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ClickIcon : MonoBehaviour {
+
+	void OnMouseDown () {
+	}
+	
+}
