@@ -27,7 +27,7 @@ public class Hazard : MonoBehaviour {
 	}
 	void FindDeathEffect () {
 		if (mDeathEffectPrefab) {
-			if (mDeathEffectPrefab.GetComponent<DeathEffect> ().mEffectType == DeathEffect.EffectType.Ghost) {
+			if (mDeathEffectPrefab.GetComponent<DeathEffect> ().mEffectType == DeathEffect.EffectType.Project) {
 				mPositionForProjector = transform.FindChild ("PositionForProjector");
 				if(!mPositionForProjector){
 					Debug.LogError ("Ghost needs a PositionForProjector child");

@@ -13,7 +13,14 @@ public class HintCamera : MonoBehaviour {
 			mPositions [i] = transform.GetChild (i).position;
 		}
 	}
+	void OnEnable () {
+		ShowHint ();
+	}
 	public void ShowHint () {
+		if (mIndex == 0) {
+			GameManager.instance.mPauseGame (false);
+		}
+		moveToNextPosition ();
 	}
 	void moveToNextPosition () {
 		if (mIndex >= transform.childCount) {

@@ -592,7 +592,7 @@ public class BossHeadlessHorseman : Boss {
 		
 		for (int navIndex = 0; navIndex < m_bossTargets.Length; navIndex++)
 		{
-			if (m_bossTargets[navIndex].m_TypeOfTarget == BossNavTarget.TargetType.BossDeath)
+			if (m_bossTargets[navIndex].m_TypeOfTarget == BossNavTarget.TargetType.ChargeTarget)
 			{
 				if (playerIsToTheLeft)
 				{

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ZombieBoss : Boss
+{
+	public Animator mAnimTree;
+}

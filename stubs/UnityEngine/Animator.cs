@@ -1,0 +1,58 @@
+// Stand-in for Unity's Animator (UnityEngine); not Unity's code. No clips play: it keeps parameters and triggers set.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		public List<string> triggersSet = new List<string>();
+
+		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+		readonly List<TriggerEvent> events = new List<TriggerEvent>();
+
+		class TriggerEvent
+		{
+			public string trigger;
+			public float delay;
+			public string message;
+		}
+
+		public float speed { get; set; } = 1f;
+
+		public void SetTrigger(string name)
+		{
+			triggersSet.Add(name);
+			bools[name] = true;
+			if (!enabled || !gameObject.activeInHierarchy || speed <= 0f) return;
+			foreach (TriggerEvent e in events)
+				if (e.trigger == name) Schedule(e.message, e.delay / speed);
+		}
+
+		public void ResetTrigger(string name) { bools[name] = false; }
+
+		public void SetBool(string name, bool value) { bools[name] = value; }
+		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+		public void SetInteger(string name, int value) { ints[name] = value; }
+		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
+
+		// Host side, for the clip's animation events: after SetTrigger(trigger), once delay seconds (at speed 1) have passed,
+		// the message is sent to this object.
+		public void AddEvent(string trigger, float delay, string message)
+		{
+			events.Add(new TriggerEvent { trigger = trigger, delay = delay, message = message });
+		}
+
+		void Schedule(string message, float delay)
+		{
+			Engine.After(delay, () =>
+			{
+				if (this && enabled && gameObject.activeInHierarchy)
+					gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+			});
+		}
+	}
+}
