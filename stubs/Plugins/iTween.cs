@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
 	public bool isLocal, ignoreTimeScale, isRunning, isPaused, isStopped;
 
 	Hashtable args;
-	float elapsed, runTime, lastRealtime;
+	float elapsed, runTime;
 	bool reverse, rotateBy;
 	Vector3 v0, v1, shakeOffset;
 	Vector3[] path;
@@ -69,7 +69,6 @@ public class iTween : MonoBehaviour
 		if (args.ContainsKey("looptype")) t.loopType = args["looptype"] is LoopType l ? l : (LoopType)Enum.Parse(typeof(LoopType), args["looptype"].ToString(), true);
 		t.isLocal = t.rotateBy || args["islocal"] is bool b && b;
 		t.ignoreTimeScale = args["ignoretimescale"] is bool i && i;
-		t.lastRealtime = Time.realtimeSinceStartup;
 	}
 
 	static float ToFloat(object o) { return Convert.ToSingle(o); }
@@ -84,8 +83,7 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		float now = Time.realtimeSinceStartup, dt = ignoreTimeScale ? now - lastRealtime : Time.deltaTime;
-		lastRealtime = now;
+		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		if (isStopped || isPaused) return;
 		if (!isRunning)
 		{
@@ -207,7 +205,10 @@ public class iTween : MonoBehaviour
 		var method = args[key] as string;
 		if (string.IsNullOrEmpty(method)) return;
 		var target = args[key + "target"] as GameObject ?? gameObject;
-		if (target) target.SendMessage(method, value ?? args[key + "params"], SendMessageOptions.DontRequireReceiver);
+		if (!target) return;
+		object arg = value ?? args[key + "params"];
+		if (arg == null) target.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+		else target.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
 	}
 
 	float Rand() { return (float)(shakeRandom.NextDouble() * 2 - 1); }

@@ -17,6 +17,8 @@ namespace UnityEngine
 			public string trigger;
 			public float delay;
 			public string message;
+			public object parameter;
+			public bool hasParameter;
 		}
 
 		public float speed { get; set; } = 1f;
@@ -27,7 +29,7 @@ namespace UnityEngine
 			bools[name] = true;
 			if (!enabled || !gameObject.activeInHierarchy || speed <= 0f) return;
 			foreach (TriggerEvent e in events)
-				if (e.trigger == name) Schedule(e.message, e.delay / speed);
+				if (e.trigger == name) Schedule(e, e.delay / speed);
 		}
 
 		public void ResetTrigger(string name) { bools[name] = false; }
@@ -46,12 +48,19 @@ namespace UnityEngine
 			events.Add(new TriggerEvent { trigger = trigger, delay = delay, message = message });
 		}
 
-		void Schedule(string message, float delay)
+		// The same, for an event that passes its parameter (an animation event's int/float/string/object parameter).
+		public void AddEvent(string trigger, float delay, string message, object parameter)
+		{
+			events.Add(new TriggerEvent { trigger = trigger, delay = delay, message = message, parameter = parameter, hasParameter = true });
+		}
+
+		void Schedule(TriggerEvent e, float delay)
 		{
 			Engine.After(delay, () =>
 			{
-				if (this && enabled && gameObject.activeInHierarchy)
-					gameObject.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+				if (!this || !enabled || !gameObject.activeInHierarchy) return;
+				if (e.hasParameter) gameObject.SendMessage(e.message, e.parameter, SendMessageOptions.DontRequireReceiver);
+				else gameObject.SendMessage(e.message, SendMessageOptions.DontRequireReceiver);
 			});
 		}
 	}

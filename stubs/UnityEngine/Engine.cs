@@ -22,6 +22,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Runtime.Clear();
+			Statics.Restore();
 			Scheduler.Clear();
 			Levels.Reset();
 			Physics2D.Reset();
@@ -35,6 +36,7 @@ namespace UnityEngine
 			Screen.width = 1920;
 			Screen.height = 1080;
 			AudioListener.volume = 1f;
+			Handheld.moviesPlayed.Clear();
 		}
 
 		public static void RegisterScene(string name, Action setup) { Levels.Register(name, setup); }
@@ -82,11 +84,16 @@ namespace UnityEngine
 			Time.BeginFrame();
 			GameObject[] clicked = clicks.ToArray();
 			clicks.Clear();
-			foreach (GameObject go in clicked) Runtime.Send(go, "OnMouseDown", null, false);
+			foreach (GameObject go in clicked)
+			{
+				UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
+				if (button != null) button.HostClick();
+				else Runtime.Send(go, "OnMouseDown", null, false);
+			}
 
 			Runtime.RunStarts();
 			double step = Time.fixedDeltaTime;
-			while (step > 0 && Time.fixedTimeD + step <= Time.timeD + 1e-6)
+			while (step > 0 && Time.timeScale > 0 && Time.fixedTimeD + step <= Time.timeD + 1e-6)
 			{
 				Time.fixedTimeD += step;
 				Time.inFixed = true;

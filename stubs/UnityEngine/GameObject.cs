@@ -56,14 +56,8 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform)) return tr;
 			if (type == typeof(RectTransform)) return tr as RectTransform ?? ReplaceTransform();
-			foreach (object a in type.GetCustomAttributes(true))
-			{
-				if (a.GetType().Name != "RequireComponent") continue;
-				foreach (System.Reflection.FieldInfo f in a.GetType().GetFields())
-					if (f.FieldType == typeof(Type)) Require((Type)f.GetValue(a));
-				foreach (System.Reflection.PropertyInfo p in a.GetType().GetProperties())
-					if (p.PropertyType == typeof(Type) && p.GetIndexParameters().Length == 0) Require((Type)p.GetValue(a));
-			}
+			foreach (RequireComponent a in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type t in a.types) Require(t);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			Cloner.InitSerialized(c);

@@ -78,6 +78,10 @@ public class DraculaDoor : Door
     }
 
 
+    void OnTriggerStay2D( Collider2D _other )
+    {
+    }
+
     void OnTriggerExit2D( Collider2D _other )
     {
         if( _other.gameObject == GameManager.instance.character.gameObject )

@@ -466,6 +466,7 @@ public class InventoryManager : MonoBehaviour {
             _item.GetComponent<CircleCollider2D>().enabled = false;
 			PlayerPrefs.SetInt(_item.type.ToString(), 1);
 		}
+		checkForTreasureKeys();
 	}
 	
 	//-- move the collectible over the player and then to the UI.

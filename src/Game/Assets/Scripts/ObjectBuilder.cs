@@ -324,6 +324,7 @@ public class ObjectBuilder : MonoBehaviour
 			
 		mBuild = true;
 		CancelInvoke ();
+		foreach (Transform t in movingTransforms) iTween.Stop (t.gameObject);
 		GetComponent<BoxCollider2D>().enabled = false;
 		if (Application.loadedLevelName != "Map") {
 			GameManager.instance.mScooby.GetComponent<Scooby> ().HideHint ();
