@@ -1,6 +1,7 @@
 // Host side: plays the part of Unity's scene file for Level4's boss room: the Zombie in his tree, with his boomerang axes.
 // The Zombie runs Boss's phases: his "Spinner" (Boss.mPlatTrans, found at StartBossFight) holds one step per difficulty; his landing shakes two
 // branches off the tree (mLevel1Terrain, mLevel2Terrain); his axes (SpinningAxe, mBoomerang) fly at the player and come back, and one that hits him stuns him.
+// His prefab is both CheckPointManager.mBossPrefab and mBossBK, the field Boss.BossReset reads.
 using UnityEngine;
 
 public static partial class Scenes
@@ -40,7 +41,7 @@ public static partial class Scenes
 			b.GetComponent<Animator>().AddEvent("Attack1", 1.5f, "attackDodged");
 			return Wake(b, prefab);
 		};
-		cpm.mBossPrefab = build(true);
+		cpm.mBossPrefab = cpm.mBossBK = build(true);
 		build(false);
 	}
 }

@@ -17,8 +17,13 @@ public class BossTests
 		foreach (string key in saved) PlayerPrefs.SetInt(key, 1);
 		Engine.LoadScene("Level" + level);
 		Engine.RunFrames(2);
-		Player.mInvincible = true;
-		Player.mInvincibleTimer = 1e6f;
+		Invincible(true);
+	}
+
+	static void Invincible(bool on)
+	{
+		Player.mInvincible = on;
+		Player.mInvincibleTimer = on ? 1e6f : 0;
 	}
 
 	// Enters the boss trigger: the camera goes to the room, the boss's portrait to the end screen, and the boss wakes.
@@ -68,6 +73,8 @@ public class BossTests
 		}
 		Assert.True(GameManager.instance.mEndGameCanvas.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt(Application.loadedLevelName + "ShowKeyAnimation"));
+		Engine.RunSeconds(2);
+		Assert.True(GameManager.instance.mEndGameMask.activeSelf);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -98,6 +105,14 @@ public class BossTests
 	{
 		Load(3);
 		Boss boss = Enter(405);
+		Place(440, 6);
+		BossFirePlatform burning = null;
+		Assert.True(Until(() => (burning = Array.Find(UnityEngine.Object.FindObjectsOfType<BossFirePlatform>(), p => p.IsOnFire)) != null, 20));
+		Invincible(false);
+		Place(burning.transform.position.x, 6);
+		Engine.RunFrames(3);
+		Assert.Equal(75, Player.mHealth);
+		Invincible(true);
 		Beat(boss, Boss.Phases.five, null, () => {
 			Assert.True(Until(() => boss.mCurrentPhase == Boss.Phases.one, 5));
 			foreach (string name in new[] { "SwitchLeft", "SwitchRight" }) {
@@ -156,7 +171,7 @@ public class BossTests
 		Assert.True(Until(() => boss.mCurrentPhase == Boss.Phases.three, 40));
 		Hit(boss);
 		Assert.Equal(65, boss.mHealth);
-		Player.mInvincible = false;
+		Invincible(false);
 		Player.TakeDamage(100, null);
 		Engine.RunSeconds(4);
 		Boss reset = CheckPointManager.instance.mBoss;
@@ -167,7 +182,7 @@ public class BossTests
 		Assert.Equal(new Vector3(455, 0.1f, 0), reset.transform.position);
 		Assert.True(room == null);
 		Assert.Equal(100, Player.mHealth);
-		Player.mInvincible = true;
+		Invincible(true);
 		Enter(405);
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		readonly List<TriggerEvent> events = new List<TriggerEvent>();
 
 		class TriggerEvent
@@ -38,8 +37,6 @@ namespace UnityEngine
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
-		public void SetInteger(string name, int value) { ints[name] = value; }
-		public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
 
 		// Host side, for the clip's animation events: after SetTrigger(trigger), once delay seconds (at speed 1) have passed,
 		// the message is sent to this object.

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1f;
 		public bool mute { get; set; }
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 
 		static float Now { get { return Time.realtimeSinceStartup; } }
@@ -69,12 +68,6 @@ namespace UnityEngine
 			paused = true;
 		}
 
-		public void UnPause()
-		{
-			if (!paused) return;
-			paused = false;
-			startedAt = Now - pausedPosition;
-		}
 
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 

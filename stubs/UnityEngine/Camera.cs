@@ -6,7 +6,6 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public bool orthographic { get; set; } = true;
 		public float depth { get; set; }
-		public Color backgroundColor { get; set; }
 		public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
 		public static Camera main

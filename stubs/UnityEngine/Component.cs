@@ -50,6 +50,5 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return enabledField && go != null && go.activeInHierarchy; } }
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		static readonly List<KeyCode> pressed = new List<KeyCode>();
 		static readonly List<GameObject> clicks = new List<GameObject>();
 
-		public static int Frame { get { return Runtime.frame; } }
 
 		public static List<Exception> Exceptions { get { return Runtime.exceptions; } }
 

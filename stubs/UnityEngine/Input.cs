@@ -7,26 +7,20 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, bool> pending = new Dictionary<KeyCode, bool>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static bool mousePending, mouseDown;
 
-		static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
+		static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>
 		{
-			{ "Jump", new[] { KeyCode.Space } },
-			{ "Fire1", new[] { KeyCode.LeftControl, KeyCode.Mouse0 } },
-			{ "Fire2", new[] { KeyCode.LeftAlt, KeyCode.Mouse1 } },
-			{ "Submit", new[] { KeyCode.Return } },
-			{ "Cancel", new[] { KeyCode.Escape } },
+			{ "Jump", KeyCode.Space },
+			{ "Attack", KeyCode.LeftControl },
 		};
 
 		public static bool multiTouchEnabled { get; set; } = true;
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool anyKey { get { return held.Count > 0; } }
 		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown; } }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
@@ -40,25 +34,14 @@ namespace UnityEngine
 			return 0f;
 		}
 
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
-		public static bool GetButton(string buttonName) { return AnyOf(buttonName, held); }
-		public static bool GetButtonDown(string buttonName) { return AnyOf(buttonName, down); }
-		public static bool GetButtonUp(string buttonName) { return AnyOf(buttonName, up); }
+		public static bool GetButton(string buttonName) { KeyCode k; return buttons.TryGetValue(buttonName, out k) && held.Contains(k); }
 
 		static float Keys(KeyCode negative, KeyCode positive)
 		{
 			return (held.Contains(positive) ? 1f : 0f) - (held.Contains(negative) ? 1f : 0f);
 		}
 
-		static bool AnyOf(string buttonName, HashSet<KeyCode> set)
-		{
-			KeyCode[] keys;
-			if (!buttons.TryGetValue(buttonName, out keys)) return false;
-			foreach (KeyCode k in keys)
-				if (set.Contains(k)) return true;
-			return false;
-		}
 
 		internal static void HostSetKey(KeyCode key, bool isHeld) { pending[key] = isHeld; }
 
@@ -73,11 +56,10 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			down.Clear();
-			up.Clear();
 			foreach (KeyValuePair<KeyCode, bool> p in pending)
 			{
 				if (p.Value && held.Add(p.Key)) down.Add(p.Key);
-				else if (!p.Value && held.Remove(p.Key)) up.Add(p.Key);
+				else if (!p.Value) held.Remove(p.Key);
 			}
 			pending.Clear();
 			mouseDown = mousePending;
@@ -88,7 +70,6 @@ namespace UnityEngine
 		{
 			held.Clear();
 			down.Clear();
-			up.Clear();
 			pending.Clear();
 			axes.Clear();
 			mousePending = mouseDown = false;

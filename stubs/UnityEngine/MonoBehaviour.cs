@@ -31,7 +31,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -39,7 +39,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj); }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, true, position, rotation); }

@@ -44,7 +44,6 @@ namespace UnityEngine
 			ignored[layer2, layer1] = ignore;
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
 		internal static void Reset()
 		{

@@ -12,13 +12,5 @@ namespace UnityEngine
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static float value { get { return (float)rng.Next(0, 1 << 24) / ((1 << 24) - 1); } }
 
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float a = value * 2f * Mathf.PI, r = Mathf.Sqrt(value);
-				return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r);
-			}
-		}
 	}
 }

@@ -7,10 +7,7 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get; internal set; }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 
-		public Material sharedMaterial { get { return mat; } set { mat = value; } }
 
 		// As in Unity, the first read gives this renderer its own copy, so changing it leaves other renderers alone.
 		public Material material
@@ -36,8 +33,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }

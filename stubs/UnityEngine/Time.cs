@@ -12,12 +12,9 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return (float)(inFixed ? fixedTimeD : timeD); } }
-		public static float fixedTime { get { return (float)fixedTimeD; } }
 		public static float timeScale { get { return scale; } set { scale = value < 0f ? 0f : value; } }
 		public static float realtimeSinceStartup { get { return (float)realD; } }
 		public static float unscaledDeltaTime { get { return realD > 0 ? FrameLength : 0f; } }
-		public static float unscaledTime { get { return (float)realD; } }
-		public static int frameCount { get { return Runtime.frame; } }
 
 		internal static void BeginFrame()
 		{

@@ -95,11 +95,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string path) { return Find(path); }
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentT) if (t == p) return true;
-			return false;
-		}
 
 		public IEnumerator GetEnumerator()
 		{
@@ -120,7 +115,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }

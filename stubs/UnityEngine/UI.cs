@@ -20,15 +20,12 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
 		float fill = 1f;
 
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
-		public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
 		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
-		public bool preserveAspect { get; set; }
 
 		public void SetNativeSize() { }
 	}
@@ -36,7 +33,6 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		public string text { get; set; } = "";
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Selectable : Behaviour
@@ -112,8 +108,6 @@ namespace UnityEngine.UI
 	public class ScrollRect : Behaviour
 	{
 		public Vector2 normalizedPosition { get; set; }
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition = new Vector2(value, normalizedPosition.y); } }
-		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition = new Vector2(normalizedPosition.x, value); } }
 	}
 }
 
