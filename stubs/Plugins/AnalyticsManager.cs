@@ -4,12 +4,10 @@ using UnityEngine;
 
 public class AnalyticsManager : MonoBehaviour
 {
-	public int sessionsStarted;
 	public List<string> events = new List<string>();
 
 	public void StartSession()
 	{
-		sessionsStarted++;
 		Debug.Log("Analytics: session started");
 	}
 

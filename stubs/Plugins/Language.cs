@@ -39,12 +39,10 @@ public static class Language
 
 	public static void Reset() { SwitchLanguage(DefaultLanguage); }
 
-	public static string FilePath(LanguageCode code) { return Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", code + ".txt"); }
-
 	static Dictionary<string, string> Load(LanguageCode code)
 	{
 		var d = new Dictionary<string, string>();
-		string file = FilePath(code);
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", code + ".txt");
 		if (!File.Exists(file)) return d;
 		foreach (var line in File.ReadAllLines(file))
 		{

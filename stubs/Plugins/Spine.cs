@@ -7,7 +7,7 @@ namespace Spine
 	{
 		public float r = 1, g = 1, b = 1, a = 1;
 		public float A { get { return a; } set { a = value; } }
-		internal object owner;
+		internal SkeletonRenderer owner;
 	}
 }
 
@@ -24,7 +24,7 @@ public class SkeletonRenderer : MonoBehaviour
 		}
 	}
 
-	public virtual void Reset() { mSkeleton = new Spine.Skeleton { owner = this }; }
+	public void Reset() { mSkeleton = null; }
 }
 
 public class SkeletonAnimator : SkeletonRenderer

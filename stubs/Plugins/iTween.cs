@@ -7,9 +7,9 @@ using UnityEngine.UI;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInQuint, easeOutQuint, easeOutCirc, easeOutExpo, easeInBack, easeOutBack, easeInOutBack, easeOutBounce, easeOutElastic, easeInOutElastic }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
-	public string type, tweenName;
+	public string type;
 	public float duration = 1, delay;
 	public EaseType easeType = EaseType.easeOutExpo;
 	public LoopType loopType = LoopType.none;
@@ -22,8 +22,8 @@ public class iTween : MonoBehaviour
 	Vector3[] path;
 	Color c0, c1;
 	float f0, f1, p0, p1;
-	object from, to;
 	AudioSource audioSource;
+	Component colorTarget;
 	System.Random shakeRandom;
 
 	public static Hashtable Hash(params object[] args)
@@ -62,11 +62,10 @@ public class iTween : MonoBehaviour
 		t.type = type == "rotateby" ? "rotate" : type;
 		t.rotateBy = type == "rotateby";
 		t.args = args;
-		t.tweenName = args["name"] as string;
 		if (args.ContainsKey("time")) t.duration = ToFloat(args["time"]);
 		if (args.ContainsKey("delay")) t.delay = ToFloat(args["delay"]);
-		if (args.ContainsKey("easetype")) t.easeType = args["easetype"] is EaseType e ? e : (EaseType)Enum.Parse(typeof(EaseType), args["easetype"].ToString(), true);
-		if (args.ContainsKey("looptype")) t.loopType = args["looptype"] is LoopType l ? l : (LoopType)Enum.Parse(typeof(LoopType), args["looptype"].ToString(), true);
+		if (args["easetype"] is EaseType e) t.easeType = e;
+		if (args["looptype"] is LoopType l) t.loopType = l;
 		t.isLocal = t.rotateBy || args["islocal"] is bool b && b;
 		t.ignoreTimeScale = args["ignoretimescale"] is bool i && i;
 	}
@@ -105,7 +104,7 @@ public class iTween : MonoBehaviour
 		while (duration > 0 && runTime >= duration)
 		{
 			runTime -= duration;
-			if (loopType == LoopType.pingPong) reverse = !reverse;
+			reverse = !reverse;
 		}
 		Step(duration > 0 ? runTime / duration : 1);
 	}
@@ -128,16 +127,16 @@ public class iTween : MonoBehaviour
 			case "scale":
 				v0 = transform.localScale;
 				var s = args["scale"];
-				v1 = s is Transform st ? st.localScale : s is Vector3 sv ? sv : s == null ? v0 : Vector3.one * ToFloat(s);
+				v1 = s is Vector3 sv ? sv : s == null ? v0 : Vector3.one * ToFloat(s);
 				break;
 			case "rotate":
 				v0 = (isLocal ? transform.localRotation : transform.rotation).eulerAngles;
 				if (rotateBy) { v1 = v0 + (args["amount"] is Vector3 a ? a : Vector3.zero); break; }
-				var r = args["rotation"];
-				v1 = r is Transform rt ? (isLocal ? rt.localRotation : rt.rotation).eulerAngles : r is Vector3 rv ? rv : v0;
+				v1 = args["rotation"] is Vector3 rv ? rv : v0;
 				v1 = new Vector3(v0.x + DeltaAngle(v0.x, v1.x), v0.y + DeltaAngle(v0.y, v1.y), v0.z + DeltaAngle(v0.z, v1.z));
 				break;
 			case "color":
+				colorTarget = (Graphic)GetComponent<Image>() ?? GetComponent<Text>() ?? (Component)GetComponent<SpriteRenderer>() ?? GetComponent<Renderer>();
 				c0 = GetColor();
 				c1 = args["color"] is Color c ? c : c0;
 				break;
@@ -149,12 +148,10 @@ public class iTween : MonoBehaviour
 				p1 = args.ContainsKey("pitch") ? ToFloat(args["pitch"]) : p0;
 				break;
 			case "value":
-				from = args["from"]; to = args["to"];
-				if (!(from is Vector3 || from is Color)) { f0 = ToFloat(from ?? 0f); f1 = ToFloat(to ?? 0f); }
+				f0 = ToFloat(args["from"]); f1 = ToFloat(args["to"]);
 				break;
 			case "shake":
-				var am = args["amount"];
-				v1 = am is Vector3 av ? av : am == null ? Vector3.zero : Vector3.one * ToFloat(am);
+				v1 = args["amount"] is Vector3 av ? av : Vector3.zero;
 				shakeRandom = new System.Random(1);
 				break;
 		}
@@ -179,17 +176,13 @@ public class iTween : MonoBehaviour
 				var q = Quaternion.Euler(v0 + (v1 - v0) * e);
 				if (isLocal) transform.localRotation = q; else transform.rotation = q;
 				break;
-			case "color": SetColor(Lerp(c0, c1, e)); break;
+			case "color": SetColor(c0 + (c1 - c0) * e); break;
 			case "audio":
 				if (!audioSource) break;
 				audioSource.volume = f0 + (f1 - f0) * e;
 				audioSource.pitch = p0 + (p1 - p0) * e;
 				break;
-			case "value":
-				if (from is Vector3 va && to is Vector3 vb) value = va + (vb - va) * e;
-				else if (from is Color ca && to is Color cb) value = Lerp(ca, cb, e);
-				else value = f0 + (f1 - f0) * e;
-				break;
+			case "value": value = f0 + (f1 - f0) * e; break;
 			case "shake":
 				float k = 1 - (reverse ? 1 - t : t);
 				var off = new Vector3(v1.x * Rand() * k, v1.y * Rand() * k, v1.z * Rand() * k);
@@ -215,22 +208,24 @@ public class iTween : MonoBehaviour
 
 	Color GetColor()
 	{
-		var img = GetComponent<Image>(); if (img) return img.color;
-		var txt = GetComponent<Text>(); if (txt) return txt.color;
-		var sr = GetComponent<SpriteRenderer>(); if (sr) return sr.color;
-		var rd = GetComponent<Renderer>(); if (rd) return rd.material.color;
-		return Color.white;
+		switch (colorTarget)
+		{
+			case Graphic g: return g.color;
+			case SpriteRenderer sr: return sr.color;
+			case Renderer rd: return rd.material.color;
+			default: return Color.white;
+		}
 	}
 
 	void SetColor(Color c)
 	{
-		var img = GetComponent<Image>(); if (img) { img.color = c; return; }
-		var txt = GetComponent<Text>(); if (txt) { txt.color = c; return; }
-		var sr = GetComponent<SpriteRenderer>(); if (sr) { sr.color = c; return; }
-		var rd = GetComponent<Renderer>(); if (rd) rd.material.color = c;
+		switch (colorTarget)
+		{
+			case Graphic g: g.color = c; break;
+			case SpriteRenderer sr: sr.color = c; break;
+			case Renderer rd: rd.material.color = c; break;
+		}
 	}
-
-	static Color Lerp(Color a, Color b, float e) { return new Color(a.r + (b.r - a.r) * e, a.g + (b.g - a.g) * e, a.b + (b.b - a.b) * e, a.a + (b.a - a.a) * e); }
 
 	static float DeltaAngle(float a, float b)
 	{
