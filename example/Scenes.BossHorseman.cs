@@ -1,7 +1,6 @@
 // Host side: plays the part of Unity's scene file for Level3's boss room: the Headless Horseman, his burning platforms, switches, hangar doors and the biplane.
 // Room x [400, 480]: trampolines x=404/476 under the switches (y=12) that open the hangar doors x=402/478; platforms lowered to y=2.5 at x=412/468;
 // burning platforms y=5.5 at x=425/440/455; the biplane's art flies x 360 -> 520 at y=12 when its Animator gets "Attack".
-using System;
 using UnityEngine;
 
 public static partial class Scenes
@@ -11,10 +10,8 @@ public static partial class Scenes
 		Transform hangar = Make("Hangar", room).transform;
 		hangar.position = new Vector3(440, 4, 0);
 		Switch left = HangarSwitch("Left", -1, hangar), right = HangarSwitch("Right", 1, hangar);
-		Transform lifts = Make("Lifts", room).transform;
-		lifts.position = new Vector3(440, 0, 0);
-		GameObject liftLeft = Solid("LoweredPlatformLeft", new Vector3(412, 10, 0), new Vector2(5, 1), lifts);
-		GameObject liftRight = Solid("LoweredPlatformRight", new Vector3(468, 10, 0), new Vector2(5, 1), lifts);
+		GameObject liftLeft = Solid("LoweredPlatformLeft", new Vector3(412, 10, 0), new Vector2(5, 1), room);
+		GameObject liftRight = Solid("LoweredPlatformRight", new Vector3(468, 10, 0), new Vector2(5, 1), room);
 		Trampoline padLeft = Pad("TrampolineLeft", 404, room), padRight = Pad("TrampolineRight", 476, room);
 		GameObject plane = Make("Biplane", room, false);
 		plane.transform.position = new Vector3(440, 12, 0);
@@ -27,15 +24,14 @@ public static partial class Scenes
 		clip.to = new Vector3(80, 0, 0);
 		clip.time = 4;
 		plane.SetActive(true);
-		GameObject cup = BossPrefab("FlamingCup", 0, typeof(SpriteRenderer), typeof(BossHorsemanCup));
-		GameObject burger = BossPrefab("Hamburger", 3, typeof(SpriteRenderer));
-		Func<bool, GameObject> build = prefab => {
+		GameObject cup = Prefab("FlamingCup", 0, typeof(SpriteRenderer), typeof(BossHorsemanCup));
+		GameObject burger = Prefab("Hamburger", 3, typeof(SpriteRenderer));
+		cpm.mBossPrefab = Twice(prefab => {
 			BossHeadlessHorseman b = BossRoot<BossHeadlessHorseman>("HeadlessHorseman", new Vector3(470, 0, 0), prefab, new Vector2(3, 4));
 			b.GetComponent<BoxCollider2D>().enabled = false;
 			b.m_SourceGallop = b.gameObject.AddComponent<AudioSource>();
-			b.mHealth = 100;
 			BossWeapon(b, new Vector2(0, 2), new Vector2(3.4f, 4)).enabled = false;
-			b.mWeaponCollider = BossBox("Scythe", b.transform, new Vector2(1.5f, 4.5f), new Vector2(2, 0.4f), true);
+			b.mWeaponCollider = Box("Scythe", b.transform.position + new Vector3(1.5f, 4.5f, 0), new Vector2(2, 0.4f), b.transform).GetComponent<BoxCollider2D>();
 			b.mWeaponCollider.enabled = false;
 			b.m_DoorSwitchLeft = left;
 			b.m_DoorSwitchRight = right;
@@ -55,24 +51,17 @@ public static partial class Scenes
 			b.mEndLevelWipeTarget.localPosition = new Vector3(0, 2, 0);
 			Transform trigger = Trigger(b, 405, new Vector3(440, 5, 0), 400).transform;
 			for (int i = 0; i < 3; i++) {
-				BoxCollider2D box = BossBox("BurningPlatform" + i, trigger, Vector2.zero, new Vector2(6, 1), false);
-				box.transform.position = new Vector3(425 + 15 * i, 5.5f, 0);
-				box.gameObject.layer = GroundLayer;
-				BossFirePlatform p = box.gameObject.AddComponent<BossFirePlatform>();
-				p.m_effectFire = Make("Fire", box.transform);
-				p.m_effectFire.AddComponent<ParticleSystem>();
-				p.m_effectTarget = Make("Target", box.transform);
-				p.m_effectTarget.AddComponent<ParticleSystem>();
+				BossFirePlatform p = Solid("BurningPlatform" + i, new Vector3(425 + 15 * i, 5.5f, 0), new Vector2(6, 1), trigger).AddComponent<BossFirePlatform>();
+				p.m_effectFire = Make<ParticleSystem>("Fire", p.transform).gameObject;
+				p.m_effectTarget = Make<ParticleSystem>("Target", p.transform).gameObject;
 			}
 			NavTarget("ChargeTargetLeft", 408, BossNavTarget.TargetType.ChargeTarget, trigger);
 			NavTarget("ChargeTargetRight", 472, BossNavTarget.TargetType.ChargeTarget, trigger);
 			NavTarget("PatrolTargetLeft", 410, BossNavTarget.TargetType.PatrolTarget, trigger);
 			NavTarget("PatrolTargetRight", 470, BossNavTarget.TargetType.PatrolTarget, trigger);
 			Make<BossGroundLevel>("BossGroundLevel", trigger).transform.position = new Vector3(440, 2.5f, 0);
-			return Wake(b, prefab);
-		};
-		cpm.mBossPrefab = build(true);
-		build(false);
+			return b;
+		});
 	}
 
 	static Switch HangarSwitch(string side, int dir, Transform hangar)

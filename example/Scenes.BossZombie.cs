@@ -13,7 +13,7 @@ public static partial class Scenes
 		GameObject branch1 = Make("TreeBranch1", tree.transform), branch2 = Make("TreeBranch2", tree.transform);
 		branch1.transform.position = new Vector3(466, 9, 0);
 		branch2.transform.position = new Vector3(474, 7, 0);
-		GameObject broken = BossPrefab("BranchBreak", 2, typeof(ParticleSystem));
+		GameObject broken = Prefab("BranchBreak", 2, typeof(ParticleSystem));
 		GameObject axe = Mover("BoomerangAxe", new Vector2(1, 1), 0, false);
 		axe.GetComponent<Rigidbody2D>().gravityScale = 1;
 		axe.AddComponent<AudioSource>();
@@ -23,25 +23,21 @@ public static partial class Scenes
 		spin.mMoveSpeed = 500;
 		spin.mSpinTime = 1;
 		GameObject shock = Mover("Shockwave", new Vector2(1, 1), 3);
-		System.Func<bool, GameObject> build = prefab => {
+		cpm.mBossPrefab = cpm.mBossBK = Twice(prefab => {
 			ZombieBoss b = BossRoot<ZombieBoss>("ZombieBoss", new Vector3(455, 0.1f, 0), prefab, new Vector2(2, 3));
-			b.mHealth = 100;
 			b.mAnimTree = tree;
 			b.mFlyingAxe = axe;
 			b.mShockwaveParticle = shock;
 			b.mLevel1Terrain = branch1;
 			b.mLevel2Terrain = branch2;
 			b.mPlatformBreakPrefab = broken;
-			b.mWeaponCollider = BossWeapon(b, new Vector2(1.3f, 1.5f), new Vector2(1.2f, 2));
+			Melee(b);
 			Transform spinner = Make("Spinner", b.transform).transform;
 			spinner.localPosition = new Vector3(0, 1.5f, 0);
 			for (int i = 0; i < 3; i++) Make("SpinnerStep" + (i + 1), spinner).transform.localPosition = new Vector3(0, -1.4f, 0);
-			Feet(b);
 			Trigger(b, 405, new Vector3(440, 4, 0), 400);
 			b.GetComponent<Animator>().AddEvent("Attack1", 1.5f, "attackDodged");
-			return Wake(b, prefab);
-		};
-		cpm.mBossPrefab = cpm.mBossBK = build(true);
-		build(false);
+			return b;
+		});
 	}
 }

@@ -11,9 +11,9 @@ public static partial class Scenes
 	static void AddBoss(int n)
 	{
 		Transform room = Make("BossRoom").transform;
-		BossGround("BossApproach", new Vector3(350, -0.5f, 0), new Vector2(100, 1), room);
+		Ground("BossApproach", new Vector3(350, -0.5f, 0), new Vector2(100, 1), room);
 		Solid("BossWallRight", new Vector3(480.5f, -8, 0), new Vector2(1, 44), room);
-		if (n != 5) BossGround("BossFloor", new Vector3(440, -0.5f, 0), new Vector2(80, 1), room);
+		if (n != 5) Ground("BossFloor", new Vector3(440, -0.5f, 0), new Vector2(80, 1), room);
 		CheckPointManager cpm = CheckPointManager.instance;
 		switch (n) {
 			case 1: MummyRoom(cpm, room); break;
@@ -24,14 +24,7 @@ public static partial class Scenes
 		}
 	}
 
-	static GameObject BossGround(string name, Vector3 position, Vector2 size, Transform parent)
-	{
-		GameObject go = Solid(name, position, size, parent);
-		go.AddComponent<Ferr2D_Path>();
-		return go;
-	}
-
-	// A boss asleep at feet; a prefab is made first and built asleep, a scene boss is built inactive and woken by Wake(boss, prefab).
+	// A boss asleep at feet, built inactive (a scene boss) or as a prefab; see Twice.
 	static T BossRoot<T>(string name, Vector3 feet, bool prefab, Vector2 size, float gravity = 3) where T : Boss
 	{
 		GameObject go = prefab ? Engine.MakePrefab(new GameObject(name)) : Make(name, null, false);
@@ -45,6 +38,7 @@ public static partial class Scenes
 		hit.offset = new Vector2(0, size.y / 2 - 0.1f);
 		hit.isTrigger = true;
 		T boss = go.AddComponent<T>();
+		boss.mHealth = 100;
 		boss.mMugshot = new Sprite("mugshot_" + name);
 		boss.mParticleSystem = Make<ParticleSystem>("FX_bossState", go.transform);
 		boss.mDizzyParticles = Make("DizzyStars", go.transform, false);
@@ -52,55 +46,42 @@ public static partial class Scenes
 		return boss;
 	}
 
-	static GameObject Wake(Boss boss, bool prefab)
+	// Builds the boss as CheckPointManager's prefab, then again in the scene, awake; returns the prefab.
+	static GameObject Twice(Func<bool, Boss> build)
 	{
-		if (!prefab) boss.gameObject.SetActive(true);
-		return boss.gameObject;
+		GameObject prefab = build(true).gameObject;
+		build(false).gameObject.SetActive(true);
+		return prefab;
 	}
 
-	static BoxCollider2D BossBox(string name, Transform parent, Vector2 local, Vector2 size, bool trigger)
+	// A boss's usual boxes: its "Hurt" swing in front (Boss.mWeaponCollider) and its "Feet".
+	static void Melee(Boss boss)
 	{
-		GameObject go = Make(name, parent);
-		go.transform.localPosition = local;
-		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-		box.size = size;
-		box.isTrigger = trigger;
-		return box;
+		boss.mWeaponCollider = BossWeapon(boss, new Vector2(1.3f, 1.5f), new Vector2(1.2f, 2));
+		Box("Feet", boss.transform.position, new Vector2(1.6f, 0.2f), boss.transform, false);
 	}
-
-	static void Feet(Boss boss) { BossBox("Feet", boss.transform, Vector2.zero, new Vector2(1.6f, 0.2f), false); }
 
 	static BoxCollider2D BossWeapon(Boss boss, Vector2 local, Vector2 size)
 	{
-		BoxCollider2D box = BossBox("Hurt", boss.transform, local, size, true);
-		box.gameObject.AddComponent<Hurt>();
-		return box;
+		GameObject go = Box("Hurt", boss.transform.position + (Vector3)local, size, boss.transform);
+		go.AddComponent<Hurt>();
+		return go.GetComponent<BoxCollider2D>();
 	}
 
 	// The trigger at the room's entrance; its children (unparented when the player enters): [0] the camera's target, [1] the room it closes.
 	static BossTrigger Trigger(Boss boss, float x, Vector3 camera, float left)
 	{
-		BoxCollider2D box = BossBox("BossTrigger", boss.transform, Vector2.zero, new Vector2(2, 6), true);
-		box.transform.position = new Vector3(x, 3, 0);
-		BossTrigger t = box.gameObject.AddComponent<BossTrigger>();
-		Make("BossCamera", box.transform).transform.position = camera;
-		Transform closed = Make("BossRoomClosed", box.transform, false).transform;
+		BossTrigger t = Box("BossTrigger", new Vector3(x, 3, 0), new Vector2(2, 6), boss.transform).AddComponent<BossTrigger>();
+		Make("BossCamera", t.transform).transform.position = camera;
+		Transform closed = Make("BossRoomClosed", t.transform, false).transform;
 		Solid("BossWallLeft", new Vector3(left - 0.5f, -8, 0), new Vector2(1, 44), closed);
 		return t;
-	}
-
-	static GameObject BossPrefab(string name, float kill, params Type[] parts)
-	{
-		GameObject go = Engine.MakePrefab(new GameObject(name));
-		foreach (Type t in parts) go.AddComponent(t);
-		if (kill > 0) go.AddComponent<KillScript>().mKillTime = kill;
-		return go;
 	}
 
 	// A prefab that moves (shockwave, wave, bat): a body without gravity and a box that hurts.
 	static GameObject Mover(string name, Vector2 size, float kill, bool hurts = true)
 	{
-		GameObject go = BossPrefab(name, kill, typeof(SpriteRenderer));
+		GameObject go = Prefab(name, kill, typeof(SpriteRenderer));
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;
 		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
 		box.size = size;
@@ -113,21 +94,17 @@ public static partial class Scenes
 	{
 		Animator sarco = Make<Animator>("Sarcophagus", room);
 		sarco.transform.position = new Vector3(455, 1.5f, 0);
-		Func<bool, GameObject> build = prefab => {
+		cpm.mBossPrefab = Twice(prefab => {
 			MummyBoss b = BossRoot<MummyBoss>("MummyBoss", new Vector3(455, 0.1f, 0), prefab, new Vector2(2, 3));
 			b.mSarco = sarco;
-			b.mHealth = 100;
-			b.mWeaponCollider = BossWeapon(b, new Vector2(1.3f, 1.5f), new Vector2(1.2f, 2));
-			Feet(b);
+			Melee(b);
 			Trigger(b, 405, new Vector3(440, 4, 0), 400);
 			Animator a = b.GetComponent<Animator>();
 			a.AddEvent("Wake", 1f, "setStationary", 1);
 			a.AddEvent("Attack1", 0.6f, "ShakeCamera");
 			a.AddEvent("Attack1", 1.2f, "attackDodged");
-			return Wake(b, prefab);
-		};
-		cpm.mBossPrefab = build(true);
-		build(false);
+			return b;
+		});
 	}
 
 	static void SwampRoom(CheckPointManager cpm, Transform room)
@@ -152,19 +129,18 @@ public static partial class Scenes
 		water.gameObject.AddComponent<SpriteRenderer>();
 		Transform ground = Make("SwampGroundLevel", room).transform;
 		ground.position = new Vector3(440, 0, 0);
-		GameObject pillar = BossPrefab("WavePillar", 2.5f, typeof(SpriteRenderer), typeof(Hurt));
+		GameObject pillar = Prefab("WavePillar", 2.5f, typeof(SpriteRenderer), typeof(Hurt));
 		BoxCollider2D pc = pillar.AddComponent<BoxCollider2D>();
 		pc.size = new Vector2(1.5f, 6);
 		pc.offset = new Vector2(0, 3);
 		pc.isTrigger = true;
-		GameObject impact = BossPrefab("WaterGroundImpact", 2, typeof(ParticleSystem));
-		GameObject splash = BossPrefab("WaterImpactSmall", 1, typeof(ParticleSystem));
-		GameObject grow = BossPrefab("TrampolineGrow", 2, typeof(ParticleSystem));
+		GameObject impact = Prefab("WaterGroundImpact", 2, typeof(ParticleSystem));
+		GameObject splash = Prefab("WaterImpactSmall", 1, typeof(ParticleSystem));
+		GameObject grow = Prefab("TrampolineGrow", 2, typeof(ParticleSystem));
 		GameObject wave = Mover("TidalWave", new Vector2(4, 34), 15);
 		GameObject shock = Mover("Shockwave", new Vector2(1, 1), 3);
-		Func<bool, GameObject> build = prefab => {
+		cpm.mBossPrefab = Twice(prefab => {
 			SwampBoss b = BossRoot<SwampBoss>("SwampBoss", new Vector3(455, 0.1f, 0), prefab, new Vector2(2, 3), 4);
-			b.mHealth = 100;
 			b.mSkullDoor = door;
 			b.mPlatTrans = door.transform;
 			b.mMushroom = shroom;
@@ -176,18 +152,15 @@ public static partial class Scenes
 			b.mParticleTrampolineGrow = grow;
 			b.mTidalWavePrefab = wave;
 			b.mShockwaveParticle = shock;
-			b.mWeaponCollider = BossWeapon(b, new Vector2(1.3f, 1.5f), new Vector2(1.2f, 2));
-			Feet(b);
+			Melee(b);
 			BossTrigger trigger = Trigger(b, 405, new Vector3(440, 4, 0), 400);
-			BossBox("BossTrapDoor", trigger.transform.GetChild(1), Vector2.zero, new Vector2(1, 4), true).transform.position = new Vector3(410, 4, 0);
+			Box("BossTrapDoor", new Vector3(410, 4, 0), new Vector2(1, 4), trigger.transform.GetChild(1));
 			Animator a = b.GetComponent<Animator>();
 			a.AddEvent("Wake", 0.5f, "setStationary", 1);
 			a.AddEvent("Attack1", 0.5f, "SpawnWaterParticle");
 			a.AddEvent("Attack1", 1.2f, "attackDodged");
 			a.AddEvent("Attack2", 1f, "ShakeCamera");
-			return Wake(b, prefab);
-		};
-		cpm.mBossPrefab = build(true);
-		build(false);
+			return b;
+		});
 	}
 }

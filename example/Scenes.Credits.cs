@@ -6,14 +6,8 @@ public static partial class Scenes
 	static void RegisterCredits()
 	{
 		Engine.RegisterScene("Credits", () => {
-			Camera cam = Make<Camera>("Main Camera");
-			cam.tag = "MainCamera";
-			cam.orthographic = true;
-			cam.orthographicSize = 5;
-			cam.transform.position = new Vector3(0, 0, -10);
-			BoxCollider2D ground = Make<BoxCollider2D>("Ground");
-			ground.size = new Vector2(1000, 1);
-			ground.transform.position = new Vector3(100, -4, 0);
+			MainCamera();
+			Box("Ground", new Vector3(100, -4, 0), new Vector2(1000, 1), null, false);
 
 			GameObject cmGO = Make("CreditsManager");
 			CreditsManager cm = cmGO.AddComponent<CreditsManager>();

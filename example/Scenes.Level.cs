@@ -1,20 +1,18 @@
 // Host side: plays the part of Unity's scene file for Level1..Level5 (the shared level core: managers, HUD, player, Scooby, camera).
-// Layout: ground top at y=0; player spawns at x=0 on the ground; core in x [-10, 20] (first snack "ScoobySnack 0" at x=3, boss key parts "BossKeyParts" at x=-6); E3b's parts (AddLevelParts) in x [20, 300] on their own ground; E4's boss room (AddBoss) at x >= 400 with its own floor. Core objects: "GameManager" (GameManager, InventoryManager, CheckPointManager [instance set before AddLevelParts/AddBoss run], AudioSource), "SoundManager", "Player" (holder; the character "Shaggy"/"Velma"/"Fred"/"Daphne" is spawned as its child at Start), "Scooby", "Main Camera" (Camera2DFollow; children "ForegroundCamera" [index 0], "MapCamera", "WipeCamera", "EndGameMask", "EndGameBlackScreen"), "ZoomedOutPosition", "UI" (the HUD, GameManager.mUI; newspaper at UI/CanvasUINewspaper/ImageNewspaper), "Ground". Ground layer 12, player layer 9.
+// Layout: ground top at y=0; player spawns at x=0 on the ground; core in x [-10, 20] (first snack "ScoobySnack 0" at x=3, boss key parts "BossKeyParts" at x=-6); the level parts (AddLevelParts, Scenes.Parts.cs) in x [20, 300] on their own ground; the boss room (AddBoss, Scenes.Bosses.cs) at x >= 400 with its own floor. Core objects: "GameManager" (GameManager, InventoryManager, CheckPointManager [instance set before AddLevelParts/AddBoss run], AudioSource), "SoundManager", "Player" (holder; the character "Shaggy"/"Velma"/"Fred"/"Daphne" is spawned as its child at Start), "Scooby", "Main Camera" (Camera2DFollow; children "ForegroundCamera" [index 0], "MapCamera", "WipeCamera", "EndGameMask", "EndGameBlackScreen"), "ZoomedOutPosition", "UI" (the HUD, GameManager.mUI; newspaper at UI/CanvasUINewspaper/ImageNewspaper), "Ground". Ground layer 12, player layer 9.
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	internal const int GroundLayer = 12, PlayerLayer = 9;
+	const int GroundLayer = 12, PlayerLayer = 9;
 
 	// A ground/wall box centred at position; its top is at position.y + size.y / 2.
-	internal static GameObject Solid(string name, Vector3 position, Vector2 size, Transform parent = null)
+	static GameObject Solid(string name, Vector3 position, Vector2 size, Transform parent = null)
 	{
-		GameObject go = Make(name, parent);
+		GameObject go = Box(name, position, size, parent, false);
 		go.layer = GroundLayer;
-		go.transform.position = position;
-		go.AddComponent<BoxCollider2D>().size = size;
 		return go;
 	}
 
@@ -43,8 +41,7 @@ public static partial class Scenes
 		gm.mVelmaPrefab = CharacterPrefab("Velma");
 		gm.mFredPrefab = CharacterPrefab("Fred");
 		gm.mDaphnePrefab = CharacterPrefab("Daphne");
-		gm.mKeyParticleSnap = Engine.MakePrefab(new GameObject("KeyParticleSnap"));
-		gm.mKeyParticleSnap.AddComponent<ParticleSystem>();
+		gm.mKeyParticleSnap = Prefab("KeyParticleSnap", 0, typeof(ParticleSystem));
 		inv.mInGameKeyPrefab = KeyPrefab();
 		gm.player = Make("Player");
 		gm.mPlayerSpawnPosition = Vector3.zero;
@@ -72,14 +69,10 @@ public static partial class Scenes
 		AddBoss(n);
 	}
 
-	internal static Collectible Snack(string name, Vector3 position, Collectible.CollectibleType type, Transform parent = null)
+	static Collectible Snack(string name, Vector3 position, Collectible.CollectibleType type, Transform parent = null)
 	{
-		GameObject go = Make(name, parent);
-		go.transform.position = position;
-		go.AddComponent<SpriteRenderer>().sprite = new Sprite(type.ToString());
-		CircleCollider2D c = go.AddComponent<CircleCollider2D>();
-		c.radius = 0.5f;
-		c.isTrigger = true;
+		GameObject go = Sprite(name, position, parent);
+		go.AddComponent<CircleCollider2D>().isTrigger = true;
 		Collectible col = go.AddComponent<Collectible>();
 		col.type = type;
 		col.mRotateAmount = new Vector3(0, 3, 0);
@@ -88,9 +81,9 @@ public static partial class Scenes
 	}
 
 	// The boss key parts: picked up, they build the key (child "ObjectBuilder": child 0 the loose parts, child 1 the key's shape) that flies to the HUD.
-	internal static Collectible BossKeyParts(string name, Vector3 position, Transform parent = null)
+	static Collectible BossKeyParts(string name, Vector3 position)
 	{
-		Collectible keyParts = Snack(name, position, Collectible.CollectibleType.BossKey, parent);
+		Collectible keyParts = Snack(name, position, Collectible.CollectibleType.BossKey);
 		GameObject builder = Make("ObjectBuilder", keyParts.transform, false);
 		builder.AddComponent<BoxCollider2D>().enabled = false;
 		Transform loose = Make("Parts", builder.transform).transform;
@@ -153,7 +146,6 @@ public static partial class Scenes
 		LvSet(c, "jumpForce", 700f);
 		c.mWeapon = weapon;
 		c.mRightHandTrans = hand.transform;
-		c.mHealthSprites = new System.Collections.Generic.List<Sprite>();
 		for (int i = 0; i < 5; i++) c.mHealthSprites.Add(new Sprite(name + "_health" + i));
 		go.AddComponent<Platformer2DUserControl>();
 		go.AddComponent<AttackClip>();

@@ -5,7 +5,6 @@
 // treasures, "PlayButton", "BackButton", "LevelNLocked" signs), "Map" ("LevelNBtn", "LevelNUnlock" with its "KeyLocation",
 // "LevelNTrail" dashes, "LevelSelected") and "Keys" ("Key1".."Key6", Key1..Key4 with an ObjectBuilder "KeyBuilder" as child 0;
 // "MissingKey1".."MissingKey5"); "CharacterSelect/CharacterBackButton" is the character page's back button.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,12 +16,7 @@ public static partial class Scenes
 	static void RegisterMap()
 	{
 		Engine.RegisterScene("Map", () => {
-			GameObject cam = Make("Main Camera");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0, 0, -10);
-			Camera camera = cam.AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.orthographicSize = 5;
+			MainCamera();
 
 			GameObject rain = Make("Rain");
 			AudioSource rainSound = rain.AddComponent<AudioSource>();
@@ -31,9 +25,7 @@ public static partial class Scenes
 			rainSound.volume = 0f;
 
 			Physics2D.IgnoreLayerCollision(MapActorLayer, MapActorLayer);
-			GameObject ground = Make("Ground");
-			ground.transform.position = new Vector3(3, -3.5f, 0);
-			ground.AddComponent<BoxCollider2D>().size = new Vector2(40, 1);
+			Box("Ground", new Vector3(3, -3.5f, 0), new Vector2(40, 1), null, false);
 			string[] names = { "Shaggy", "Fred", "Velma", "Daphne" };
 			GameObject[] chars = new GameObject[4];
 			for (int i = 0; i < 4; i++) {
@@ -63,12 +55,9 @@ public static partial class Scenes
 			lsm.mGoldenScoobySnacksLabel = Make<Text>("GoldenScoobySnacksLabel", info);
 			lsm.mTreasureItem1 = Make<Image>("TreasureItem1", info);
 			lsm.mTreasureItem2 = Make<Image>("TreasureItem2", info);
-			Button play = Make<Button>("PlayButton", info);
-			play.onClick.AddListener(lsm.showCharacterSelect);
-			lsm.mPlayButton = play.gameObject;
-			Button back = Make<Button>("BackButton", info);
-			back.onClick.AddListener(lsm.LevelSelectBack);
-			Make<Button>("ClearPlayerPrefsButton", info).onClick.AddListener(lsm.ClearPlayerPrefs);
+			lsm.mPlayButton = MakeButton("PlayButton", info, lsm.showCharacterSelect).gameObject;
+			MakeButton("BackButton", info, lsm.LevelSelectBack);
+			MakeButton("ClearPlayerPrefsButton", info, lsm.ClearPlayerPrefs);
 			lsm.mLevel2LockedImage = Make("Level2Locked", info);
 			lsm.mLevel3LockedImage = Make("Level3Locked", info);
 			lsm.mLevel4LockedImage = Make("Level4Locked", info);
@@ -79,7 +68,6 @@ public static partial class Scenes
 			lsm.mLevel3Sprite = new Sprite("HeadlessHorseman"); lsm.mLevel3SpriteCompleted = new Sprite("HeadlessHorsemanJailed"); lsm.mLevel3Background = new Sprite("Level3Background");
 			lsm.mLevel4Sprite = new Sprite("Zombie"); lsm.mLevel4SpriteCompleted = new Sprite("ZombieJailed"); lsm.mLevel4Background = new Sprite("Level4Background");
 			lsm.mLevel5Sprite = new Sprite("BlackKnight"); lsm.mLevel5SpriteCompleted = new Sprite("BlackKnightJailed"); lsm.mLevel5Background = new Sprite("Level5Background");
-			lsm.TreasureSprites = new List<Sprite>();
 			for (int i = 1; i <= 10; i++)
 				lsm.TreasureSprites.Add(new Sprite("Treasure" + i));
 			lsm.mTreasureNotCollectedColor = new Color(0, 0, 0, 0.5f);
@@ -89,12 +77,10 @@ public static partial class Scenes
 			Vector3[] spots = { new Vector3(-700, -250, 0), new Vector3(-350, 100, 0), new Vector3(0, -150, 0), new Vector3(350, 150, 0), new Vector3(700, -100, 0) };
 			GameObject[] buttons = new GameObject[5], trails = new GameObject[5];
 			Animator[] unlocks = new Animator[5];
-			lsm.mKeyLocations = new List<Transform>();
 			for (int i = 0; i < 5; i++) {
 				string level = "Level" + (i + 1);
-				Button b = Make<Button>(level + "Btn", mapT);
+				Button b = MakeButton(level + "Btn", mapT, () => lsm.SelectLevel(level));
 				b.transform.position = spots[i];
-				b.onClick.AddListener(() => lsm.SelectLevel(level));
 				buttons[i] = b.gameObject;
 				unlocks[i] = Make<Animator>(level + "Unlock", mapT);
 				unlocks[i].transform.position = spots[i] + new Vector3(0, 60, 0);
@@ -114,8 +100,6 @@ public static partial class Scenes
 
 			Transform keys = Make("Keys", stuff).transform;
 			keys.localPosition = new Vector3(800, -420, 0);
-			lsm.mKeys = new List<GameObject>();
-			lsm.mMissingKeys = new List<GameObject>();
 			for (int i = 0; i < 6; i++) {
 				GameObject key = Make("Key" + (i + 1), keys, false);
 				if (i < 4)
@@ -124,11 +108,10 @@ public static partial class Scenes
 				if (i < 5)
 					lsm.mMissingKeys.Add(Make("MissingKey" + (i + 1), keys, false));
 			}
-			lsm.mKeyParticleSnap = Engine.MakePrefab(Make("KeyParticleSnap"));
+			lsm.mKeyParticleSnap = Prefab("KeyParticleSnap", 0);
 
-			Button charBack = Make<Button>("CharacterBackButton", Make("CharacterSelect", map.transform).transform);
+			Button charBack = MakeButton("CharacterBackButton", Make("CharacterSelect", map.transform).transform, lsm.LevelSelectBack);
 			charBack.transform.localPosition = new Vector3(-860, 440, 0);
-			charBack.onClick.AddListener(lsm.LevelSelectBack);
 			lsm.mBackButton = charBack.gameObject;
 
 			lsm.mClick = new AudioClip("click"); lsm.mPageTurn = new AudioClip("pageTurn"); lsm.mJumpSound = new AudioClip("jump");
@@ -161,10 +144,6 @@ public static partial class Scenes
 		piece.localScale = Vector3.one * 1.5f;
 		Make(part.ToString(), final).transform.localPosition = new Vector3(15 * part, 0, 0);
 		ObjectBuilder b = go.AddComponent<ObjectBuilder>();
-		b.initPositions = new List<Vector3>();
-		b.movingTransforms = new List<Transform>();
-		b.finalPositions = new List<Vector3>();
-		b.finalRotations = new List<Quaternion>();
 		b.mShouldScale = true;
 		b.mKeyPartFinalScale = Vector3.one;
 		b.mBuildSpeed = 2;

@@ -89,7 +89,7 @@ public static partial class Scenes
 		lo.mRotateSpeed = 15;
 		lo.mSpinTime = 1;
 		lo.mDeactivateOnFerrCollision = true;
-		lo.mParticleSystem = Particles("SkullDust", 1);
+		lo.mParticleSystem = Prefab("SkullDust", 1, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		lo.spriteChangeOnActivate = new Sprite("skull_angry");
 		lo.glow = Make<ParticleSystem>("Glow", skull.transform);
 		skull.AddComponent<Hazard>().mDamage = 25;
@@ -113,7 +113,7 @@ public static partial class Scenes
 		poly.enabled = false;
 		door.mGameObjectToTurnOn = pad;
 		door.mTweenGameObject = true;
-		door.mParticleEffect = Particles("Splash", 1).gameObject;
+		door.mParticleEffect = Prefab("Splash", 1, typeof(ParticleSystem));
 	}
 
 	static void SecretWall(string name, float x, Transform root)
@@ -145,7 +145,7 @@ public static partial class Scenes
 		sa.mMoveSpeed = 500;
 		sa.mRotate = true;
 		sa.mSpinTime = 1;
-		sa.mParticleSystem = Particles("AxeDust", 1);
+		sa.mParticleSystem = Prefab("AxeDust", 1, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		sa.mSoundWhenHitGround = new AudioClip[] { new AudioClip("axe_hit") };
 		axe.SetActive(true);
 
@@ -266,16 +266,12 @@ public static partial class Scenes
 		Sprite("LighthouseBeam", new Vector3(210, 8, 0), root).AddComponent<EnableOnLoad>();
 
 		PerformanceManager perf = Make<PerformanceManager>("PerformanceManager", root);
-		perf.allElevators = new GameObject[all.Length];
-		for (int i = 0; i < all.Length; i++) perf.allElevators[i] = all[i].gameObject;
-		Transform panel = Make("PerformancePanel", root).AddComponent<RectTransform>();
+		perf.allElevators = System.Array.ConvertAll(all, e => e.gameObject);
+		Transform panel = Make("PerformancePanel", root).transform;
 		string[] buttons = { "ToggleElevators", "ToggleElevatorSounds", "ToggleElevatorScripts" };
 		for (int i = 0; i < buttons.Length; i++) {
 			int which = i;
-			GameObject button = Make(buttons[i], panel);
-			button.AddComponent<RectTransform>();
-			button.AddComponent<Image>();
-			button.AddComponent<Button>().onClick.AddListener(() => perf.ToggleObjects(which));
+			MakeButton(buttons[i], panel, () => perf.ToggleObjects(which));
 		}
 	}
 

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	internal static readonly string[] HandItems = { "TreasureKey1", "TreasureKey2", "CrankWheel" };
+	static readonly string[] HandItems = { "TreasureKey1", "TreasureKey2", "CrankWheel" };
 
 	static void AddLevelParts(int n)
 	{
@@ -49,16 +49,6 @@ public static partial class Scenes
 		return go;
 	}
 
-	static GameObject Box(string name, Vector3 position, Vector2 size, Transform parent, bool trigger = true, bool active = true)
-	{
-		GameObject go = Make(name, parent, active);
-		go.transform.position = position;
-		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-		box.size = size;
-		box.isTrigger = trigger;
-		return go;
-	}
-
 	static GameObject Sprite(string name, Vector3 position, Transform parent, bool active = true)
 	{
 		GameObject go = Make(name, parent, active);
@@ -69,10 +59,7 @@ public static partial class Scenes
 
 	static Collectible Item(string name, Vector3 position, Collectible.CollectibleType type, Collectible.CollectedOn on, Transform parent)
 	{
-		GameObject go = Sprite(name, position, parent);
-		go.AddComponent<CircleCollider2D>().isTrigger = true;
-		Collectible c = go.AddComponent<Collectible>();
-		c.type = type;
+		Collectible c = Snack(name, position, type, parent);
 		c.onType = on;
 		c.mRotateAmount = new Vector3(0, 4, 0);
 		c.mBobAmount = 0.2f;
@@ -135,7 +122,7 @@ public static partial class Scenes
 		Box(name, new Vector3(x, 3, 0), new Vector2(1, 6), parent).AddComponent<TutorialTrigger>().mStringTag = tag;
 	}
 
-	static GameObject Prefab(string name, params string[] parts)
+	static GameObject Bones(string name, params string[] parts)
 	{
 		GameObject go = Make(name);
 		foreach (string part in parts) {
@@ -143,12 +130,7 @@ public static partial class Scenes
 			p.AddComponent<Rigidbody2D>().gravityScale = 0;
 			p.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
 		}
-		return Engine.MakePrefab(go);
-	}
-
-	static GameObject Bones(string name, params string[] parts)
-	{
-		GameObject go = Prefab(name, parts);
+		Engine.MakePrefab(go);
 		go.AddComponent<AudioSource>().clip = new AudioClip(name);
 		ExplodeBones blast = go.AddComponent<ExplodeBones>();
 		blast.mXRange = new Vector2(2, 4);
@@ -157,15 +139,6 @@ public static partial class Scenes
 		blast.mGravityScale = 1;
 		blast.mTorqueRange = new Vector2(-50, 50);
 		return go;
-	}
-
-	static ParticleSystem Particles(string name, float life)
-	{
-		GameObject go = Make(name);
-		ParticleSystem ps = go.AddComponent<ParticleSystem>();
-		go.AddComponent<KillScript>().mKillTime = life;
-		Engine.MakePrefab(go);
-		return ps;
 	}
 
 	// An enemy body: a trigger box on a body without gravity, as the scripts move it themselves.

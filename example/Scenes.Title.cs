@@ -4,7 +4,9 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	internal static Button MakeButton(string name, Transform parent, params UnityEngine.Events.UnityAction[] onClick)
+	static readonly string[] LanguageCodes = { "EN", "DE", "ES", "FR", "HU", "KO", "PL" };
+
+	static Button MakeButton(string name, Transform parent, params UnityEngine.Events.UnityAction[] onClick)
 	{
 		Button button = Make(name, parent).AddComponent<Button>();
 		foreach (var action in onClick)
@@ -69,7 +71,7 @@ public static partial class Scenes
 			tsm.termsScrollRect = Make<ScrollRect>("ScrollView", tsm.termsObject.transform);
 			tsm.termsText = Make<Text>("Text", tsm.termsScrollRect.transform);
 			MakeButton("TermsBack", tsm.termsObject.transform, () => tsm.HideTermsModal(true));
-			foreach (string code in new[] { "EN", "DE", "ES", "FR", "HU", "KO", "PL" })
+			foreach (string code in LanguageCodes)
 				typeof(TitleSceneManager).GetField("terms" + code).SetValue(tsm, new TextAsset("Terms of use (" + code + ")"));
 
 			tsm.languagesObject = MakeModal("LanguagesModal", modal);
@@ -78,18 +80,14 @@ public static partial class Scenes
 			languages.AddComponent<AudioSource>();
 			LanguagesPanel panel = languages.AddComponent<LanguagesPanel>();
 			panel.mClickSound = new AudioClip("click");
-			foreach (string code in new[] { "EN", "DE", "ES", "FR", "HU", "KO", "PL" })
+			foreach (string code in LanguageCodes)
 				MakeButton(code, languages.transform, () => panel.ChangeLanguage(code));
 			MakeButton("LanguagesClose", languages.transform, tsm.HideLanguagesModal, () => tsm.PlayUISound(false));
 			MakeButton("LanguageToggle", canvas, panel.Toggle);
 			languages.SetActive(true);
 		});
 		Engine.RegisterScene("MovieScene", () => {
-			Camera cam = Make<Camera>("Main Camera");
-			cam.tag = "MainCamera";
-			cam.orthographic = true;
-			cam.orthographicSize = 5;
-			cam.transform.position = new Vector3(0, 0, -10);
+			MainCamera();
 			GameObject quad = Make("VideoQuad");
 			quad.AddComponent<MeshRenderer>();
 			GameObject msmGO = Make("MovieSceneManager");

@@ -4,14 +4,20 @@ using Xunit;
 
 public class BootTests
 {
-	static List<string> Boot()
+	// Boots the game's first scene (GameShell, Fade) on the given platform, with the saved keys set to 1; returns the scenes loaded from then on.
+	internal static List<string> Boot(bool mobile = false, bool web = false, bool editor = false, params string[] saved)
 	{
 		Engine.Reset();
 		Language.Reset();
+		Application.isMobilePlatform = mobile;
+		Application.isWebPlayer = web;
+		Application.isEditor = editor;
 		Scenes.RegisterAll();
 		var loads = new List<string>();
 		Engine.SceneLoaded += loads.Add;
 		Engine.LoadScene("InitialLoadingScene");
+		foreach (string key in saved)
+			PlayerPrefs.SetInt(key, 1);
 		return loads;
 	}
 

@@ -10,13 +10,7 @@ public class BossTests
 
 	static void Load(int level, params string[] saved)
 	{
-		Engine.Reset();
-		Scenes.RegisterAll();
-		Platformer2DUserControl.playerHasControl = true;
-		Engine.LoadScene("InitialLoadingScene");
-		foreach (string key in saved) PlayerPrefs.SetInt(key, 1);
-		Engine.LoadScene("Level" + level);
-		Engine.RunFrames(2);
+		LevelTests.Play(level, GameShell.Char.Shaggy, saved);
 		Invincible(true);
 	}
 

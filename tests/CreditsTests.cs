@@ -4,8 +4,6 @@ using Xunit;
 
 public class CreditsTests
 {
-	static void Click(string button) => Assert.True(GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().HostClick());
-
 	static bool Lit(GameObject boss) => boss.GetComponent<SkeletonAnimator>().skeleton.r == 1;
 
 	static bool Lit(GameObject treasure, bool sparkles)
@@ -37,8 +35,8 @@ public class CreditsTests
 	[Fact]
 	public void CreditsLightTheBeatenBossesAndTheTreasuresCollected()
 	{
-		TitleTests.Open("Credits", prefs: new[] { ("Level1Completed", 1), ("Level4Completed", 1), ("BeatBlackKnight", 1),
-			("Level1Item2", 1), ("Level3Item1", 1), ("Level3Item2", 1), ("Level5Item2", 1) });
+		TitleTests.Open("Credits", saved: new[] { "Level1Completed", "Level4Completed", "BeatBlackKnight",
+			"Level1Item2", "Level3Item1", "Level3Item2", "Level5Item2" });
 		CreditsManager credits = Object.FindObjectOfType<CreditsManager>();
 		Assert.Equal(new[] { true, false, false, true, true, false }, credits.mEnemies.Select(Lit));
 		Assert.Equal(new[] { false, true, false, false, true, true, false, false, false, true },
@@ -50,12 +48,12 @@ public class CreditsTests
 	{
 		TitleTests.Open(null);
 		Engine.RunSeconds(4);
-		Click("PlayButton");
+		TitleTests.Click("PlayButton");
 		Engine.RunSeconds(1.5f);
 		Engine.Press(KeyCode.Space);
 		Engine.RunSeconds(9);
-		Click("Level1Btn");
-		Click("PlayButton");
+		TitleTests.Click("Level1Btn");
+		TitleTests.Click("PlayButton");
 		Engine.RunSeconds(1.5f);
 		Engine.Click(GameObject.Find("Fred"));
 		Engine.RunSeconds(6);

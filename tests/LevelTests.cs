@@ -8,15 +8,11 @@ public class LevelTests
 	static InventoryManager Inv => InventoryManager.instance;
 	static SoundManager Sound => SoundManager.instance;
 
-	// Boots GameShell and Fade with the chosen character and the saved state, then loads the level.
-	static Character Play(int level = 1, GameShell.Char who = GameShell.Char.Shaggy, params string[] saved)
+	// Boots with the saved state and the chosen character, then loads the level.
+	internal static Character Play(int level = 1, GameShell.Char who = GameShell.Char.Shaggy, params string[] saved)
 	{
-		Engine.Reset();
-		Scenes.RegisterAll();
-		Platformer2DUserControl.playerHasControl = true;
-		Engine.LoadScene("InitialLoadingScene");
+		BootTests.Boot(saved: saved);
 		GameShell.instance.mCurrentCharacter = who;
-		foreach (string key in saved) PlayerPrefs.SetInt(key, 1);
 		Engine.LoadScene("Level" + level);
 		Engine.RunFrames(2);
 		return Gm.character;

@@ -4,14 +4,10 @@ using Xunit;
 
 public class MapTests
 {
-	// Boots the game's first scene (GameShell, Fade), sets the saved progress, then opens the Map as coming from lastLevel.
-	static LevelSelectManager OpenMap(string lastLevel, params (string key, int value)[] prefs)
+	// Boots with the saved progress, then opens the Map as coming from lastLevel.
+	static LevelSelectManager OpenMap(string lastLevel, params string[] saved)
 	{
-		Engine.Reset();
-		Scenes.RegisterAll();
-		Engine.LoadScene("InitialLoadingScene");
-		foreach (var (key, value) in prefs)
-			PlayerPrefs.SetInt(key, value);
+		BootTests.Boot(saved: saved);
 		GameShell.instance.mLastLevel = lastLevel;
 		Engine.LoadScene("Map");
 		Engine.RunFrames(1);
@@ -23,8 +19,8 @@ public class MapTests
 	[Fact]
 	public void J8_PickingALevelShowsItsBossSnacksAndTreasures_BackGoesToTitle()
 	{
-		LevelSelectManager m = OpenMap("TitleScene", ("FirstViewing", 1), ("Level2Unlocked", 1),
-			("Level2ScoobySnack 0", 1), ("Level2ScoobySnack 17", 1), ("Level2GoldenScoobySnack 3", 1), ("Level2Item2", 1));
+		LevelSelectManager m = OpenMap("TitleScene", "FirstViewing", "Level2Unlocked",
+			"Level2ScoobySnack 0", "Level2ScoobySnack 17", "Level2GoldenScoobySnack 3", "Level2Item2");
 		Assert.False(m.mLevel1Unlock.gameObject.activeSelf);
 		Assert.True(Click("Level2Btn"));
 		Assert.Equal("SwampMonster", m.mBadGuyPortrait.sprite.name);
@@ -46,7 +42,7 @@ public class MapTests
 	[Fact]
 	public void LockedLevelsAreBlackWithTheSignAndNoPlay_CompletedLevelsAreJailed()
 	{
-		LevelSelectManager m = OpenMap("TitleScene", ("FirstViewing", 1), ("Level1Completed", 1), ("Level2Unlocked", 1), ("Level2Completed", 1));
+		LevelSelectManager m = OpenMap("TitleScene", "FirstViewing", "Level1Completed", "Level2Unlocked", "Level2Completed");
 		Assert.Equal("MummyJailed", m.mBadGuyPortrait.sprite.name);
 		Assert.True(m.mJailBars.activeSelf);
 		Assert.False(m.mBadGuyBackground.gameObject.activeSelf);
@@ -66,7 +62,7 @@ public class MapTests
 	[Fact]
 	public void J9_PlayOpensTheCharacters_TheOneClickedJumpsAndTheLevelLoads()
 	{
-		LevelSelectManager m = OpenMap("TitleScene", ("FirstViewing", 1));
+		LevelSelectManager m = OpenMap("TitleScene", "FirstViewing");
 		Assert.True(Click("PlayButton"));
 		Engine.RunSeconds(1);
 		Assert.Equal(new Vector3(0, 2000, 0), m.mCanvasStuff.transform.localPosition);
@@ -87,7 +83,7 @@ public class MapTests
 	[Fact]
 	public void BackOnTheCharacterPageClosesIt_ThenCharactersIgnoreClicks()
 	{
-		LevelSelectManager m = OpenMap("TitleScene", ("FirstViewing", 1));
+		LevelSelectManager m = OpenMap("TitleScene", "FirstViewing");
 		Click("PlayButton");
 		Engine.RunSeconds(1);
 		Assert.True(Click("CharacterBackButton"));
@@ -117,7 +113,7 @@ public class MapTests
 	[Fact]
 	public void J10_AfterABossKeyTheKeyBuildsAndTheTrailUnlocksTheNextLevel()
 	{
-		LevelSelectManager m = OpenMap("Level1", ("FirstViewing", 1), ("Level1ShowKeyAnimation", 1), ("ShowLevel2Animation", 1));
+		LevelSelectManager m = OpenMap("Level1", "FirstViewing", "Level1ShowKeyAnimation", "ShowLevel2Animation");
 		Assert.Equal(1, PlayerPrefs.GetInt("Level1Completed"));
 		Transform builder = m.mKeys[0].transform.GetChild(0);
 		Transform part = builder.GetChild(0).GetChild(0), place = builder.GetChild(1).GetChild(0);
@@ -141,7 +137,7 @@ public class MapTests
 	[Fact]
 	public void ClearPlayerPrefsResetsProgress()
 	{
-		OpenMap("TitleScene", ("FirstViewing", 1), ("Level1Completed", 1), ("Level2Unlocked", 1));
+		OpenMap("TitleScene", "FirstViewing", "Level1Completed", "Level2Unlocked");
 		Assert.True(Click("ClearPlayerPrefsButton"));
 		Engine.LoadScene("Map");
 		Engine.RunFrames(1);

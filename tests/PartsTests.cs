@@ -3,16 +3,10 @@ using Xunit;
 
 public class PartsTests
 {
-	// Boots GameShell and Fade, sets the saved state, loads the level and puts the player (feet) at x on the ground.
-	static Character Play(int level, float x, float y = 0.05f, params (string key, int value)[] prefs)
+	// Loads the level with the saved state and puts the player (feet) at x on the ground.
+	static Character Play(int level, float x, float y = 0.05f, params string[] saved)
 	{
-		Engine.Reset();
-		Scenes.RegisterAll();
-		Engine.LoadScene("InitialLoadingScene");
-		Platformer2DUserControl.playerHasControl = true;
-		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
-		Engine.LoadScene("Level" + level);
-		Engine.RunFrames(2);
+		LevelTests.Play(level, GameShell.Char.Shaggy, saved);
 		GameManager.instance.player.transform.position = new Vector3(x, y, 0);
 		return GameManager.instance.character;
 	}
@@ -91,7 +85,7 @@ public class PartsTests
 		Engine.RunSeconds(3);
 		Assert.Equal(100f, player.transform.position.x, 1);
 
-		player = Play(5, 100, 0.05f, ("BeatBlackKnight", 1));
+		player = Play(5, 100, 0.05f, "BeatBlackKnight");
 		Engine.RunFrames(3);
 		Assert.Contains("Open", Find("DraculaDoor").GetComponent<Animator>().triggersSet);
 		Engine.RunSeconds(5.5f);
@@ -104,7 +98,7 @@ public class PartsTests
 	[Fact]
 	public void Rule_LocksOpenOnlyWithTheirKey()
 	{
-		Character player = Play(1, 50, 0.05f, ("treasure1DoorTutorial", 1));
+		Character player = Play(1, 50, 0.05f, "treasure1DoorTutorial");
 		LockedDoor door1 = Find("TreasureDoor1").GetComponent<LockedDoor>();
 		Engine.RunFrames(3);
 		Assert.False(door1.mOpened);

@@ -6,24 +6,16 @@ using Xunit;
 
 public class TitleTests
 {
-	// Boots the game's first scene on the given platform (GameShell, Fade), then opens scene straight away (none: stays on the boot).
-	internal static void Open(string scene, bool mobile = false, bool web = false, bool editor = false, params (string key, int value)[] prefs)
+	// Boots, then opens scene straight away (none: stays on the boot) and runs a frame.
+	internal static void Open(string scene, bool mobile = false, bool web = false, bool editor = false, params string[] saved)
 	{
-		Engine.Reset();
-		Language.Reset();
-		Application.isMobilePlatform = mobile;
-		Application.isWebPlayer = web;
-		Application.isEditor = editor;
-		Scenes.RegisterAll();
-		Engine.LoadScene("InitialLoadingScene");
-		foreach (var (key, value) in prefs)
-			PlayerPrefs.SetInt(key, value);
+		BootTests.Boot(mobile, web, editor, saved);
 		if (scene != null)
 			Engine.LoadScene(scene);
 		Engine.RunFrames(1);
 	}
 
-	static void Click(string button) => Assert.True(GameObject.Find(button).GetComponent<Button>().HostClick());
+	internal static void Click(string button) => Assert.True(GameObject.Find(button).GetComponent<Button>().HostClick());
 
 	static TitleSceneManager Title => Object.FindObjectOfType<TitleSceneManager>();
 
@@ -49,7 +41,7 @@ public class TitleTests
 	[Fact]
 	public void J3_TitleRainAndPlayGoToMapOnceTheIntroWasWatched()
 	{
-		Open("TitleScene", prefs: ("VideoWatched", 1));
+		Open("TitleScene", saved: "VideoWatched");
 		Engine.RunSeconds(2);
 		Assert.Equal(1f, GameObject.Find("Rain").GetComponent<AudioSource>().volume, 2);
 		Assert.True(Title.mBackground169.activeSelf && !Title.mBackground43.activeSelf);
@@ -71,7 +63,7 @@ public class TitleTests
 	[Fact]
 	public void MutedTitleOnA4By3ScreenHasNoRainOrClicks()
 	{
-		Open("TitleScene", prefs: ("Mute", 1));
+		Open("TitleScene", saved: "Mute");
 		Screen.width = 1024;
 		Screen.height = 768;
 		Engine.RunFrames(1);
@@ -196,7 +188,7 @@ public class TitleTests
 	[Fact]
 	public void TheVideoButtonPlaysTheIntroAndAnyKeyReturnsToTitle()
 	{
-		Open("TitleScene", prefs: ("VideoWatched", 1));
+		Open("TitleScene", saved: "VideoWatched");
 		Click("VideoButton");
 		Engine.RunSeconds(1.2f);
 		Assert.Equal("MovieScene", Application.loadedLevelName);
