@@ -53,7 +53,7 @@ namespace UnityEngine
 
 		void Schedule(TriggerEvent e, float delay)
 		{
-			Engine.After(delay, () =>
+			Scheduler.After(delay, () =>
 			{
 				if (!this || !enabled || !gameObject.activeInHierarchy) return;
 				if (e.hasParameter) gameObject.SendMessage(e.message, e.parameter, SendMessageOptions.DontRequireReceiver);

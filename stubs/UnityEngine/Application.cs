@@ -9,7 +9,6 @@ namespace UnityEngine
 		public static readonly List<string> externalCalls = new List<string>();
 
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; } = -1;
 		public static bool isMobilePlatform { get; set; }
 		public static bool isWebPlayer { get; set; }
 		public static bool isEditor { get; set; }
@@ -37,7 +36,6 @@ namespace UnityEngine
 			openedURLs.Clear();
 			externalCalls.Clear();
 			loadedLevelName = "";
-			loadedLevel = -1;
 			isMobilePlatform = isWebPlayer = isEditor = false;
 			targetFrameRate = -1;
 		}

@@ -41,16 +41,14 @@ namespace UnityEngine
 	{
 		internal Renderer owner;
 
-		public Material(Shader shader) { this.shader = shader; name = ""; }
+		public Material(Shader shader) { name = ""; }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			color = source.color;
 			mainTexture = source.mainTexture;
 		}
 
-		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
 	}

@@ -68,7 +68,6 @@ namespace UnityEngine
 			paused = true;
 		}
 
-
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
@@ -81,6 +80,5 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -12,15 +12,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				foreach (GameObject go in Runtime.objects)
-				{
-					if (go.destroyed || !go.live || go.tag != "MainCamera") continue;
-					foreach (Component c in go.components)
-					{
-						Camera cam = c as Camera;
-						if (cam != null && !cam.destroyed && cam.enabledField) return cam;
-					}
-				}
+				foreach (Camera cam in Runtime.Live<Camera>())
+					if (cam.enabledField && cam.go.tag == "MainCamera") return cam;
 				return null;
 			}
 		}
@@ -51,7 +44,7 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in Runtime.objects.ToArray())
 			{
-				if (go.destroyed) continue;
+				if (go.destroyed || go.GetComponent<Renderer>() == null) continue;
 				foreach (Component comp in go.components.ToArray())
 				{
 					Renderer r = comp as Renderer;

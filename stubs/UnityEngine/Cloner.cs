@@ -47,16 +47,14 @@ namespace UnityEngine
 				if (c is Transform)
 				{
 					if (c is RectTransform) go.AddComponent(typeof(RectTransform));
-					Transform st = (Transform)c, t = go.tr;
-					t.localPos = st.localPos; t.localRot = st.localRot; t.localScl = st.localScl;
-					if (c is RectTransform) ((RectTransform)t).sizeDelta = ((RectTransform)st).sizeDelta;
-					map[c] = t;
+					go.tr.CopyLocal((Transform)c);
+					map[c] = go.tr;
 					continue;
 				}
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.go = go;
 				go.components.Add(n);
-				if (n is MonoBehaviour) Runtime.behaviours.Add((MonoBehaviour)n);
+				Runtime.Added(n);
 				map[c] = n;
 			}
 			if (parent != null) { go.tr.parentT = parent; parent.children.Add(go.tr); }

@@ -73,16 +73,14 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		internal Collision2D(Collider2D other, Rigidbody2D otherBody, Vector2 relativeVelocity)
+		internal Collision2D(Collider2D other, Rigidbody2D otherBody)
 		{
 			collider = other;
 			rigidbody = otherBody;
-			this.relativeVelocity = relativeVelocity;
 		}
 
 		public Collider2D collider { get; private set; }
 		public Rigidbody2D rigidbody { get; private set; }
-		public Vector2 relativeVelocity { get; private set; }
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
 		public Transform transform { get { return gameObject.transform; } }
 	}

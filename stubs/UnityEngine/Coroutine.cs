@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done;
 		internal Coroutine parent;
 		internal Coroutine child;
@@ -36,6 +35,5 @@ namespace UnityEngine
 
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		static readonly List<KeyCode> pressed = new List<KeyCode>();
 		static readonly List<GameObject> clicks = new List<GameObject>();
 
-
 		public static List<Exception> Exceptions { get { return Runtime.exceptions; } }
 
 		public static event Action<string> SceneLoaded
@@ -50,8 +49,6 @@ namespace UnityEngine
 			Runtime.Refresh(go);
 			return go;
 		}
-
-		public static void After(float seconds, Action action) { Scheduler.After(seconds, action); }
 
 		public static void SetKey(KeyCode key, bool held) { Input.HostSetKey(key, held); }
 

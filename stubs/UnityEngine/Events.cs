@@ -10,7 +10,6 @@ namespace UnityEngine.Events
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		internal void CopyListeners(UnityEvent other) { listeners.AddRange(other.listeners); }
 
 		public void Invoke()
 		{

@@ -13,16 +13,9 @@ namespace UnityEngine
 		internal bool prefabRoot;
 		internal bool keep;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false)
 		{
 			live = true;
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		internal GameObject(string name, bool notLive)
@@ -47,8 +40,6 @@ namespace UnityEngine
 			activeField = value;
 			Runtime.Refresh(this);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -76,7 +67,7 @@ namespace UnityEngine
 			Transform old = tr;
 			RectTransform rt = new RectTransform();
 			rt.go = this;
-			rt.localPos = old.localPos; rt.localRot = old.localRot; rt.localScl = old.localScl;
+			rt.CopyLocal(old);
 			rt.parentT = old.parentT;
 			if (old.parentT != null) old.parentT.children[old.parentT.children.IndexOf(old)] = rt;
 			rt.children.AddRange(old.children);
@@ -142,18 +133,6 @@ namespace UnityEngine
 			for (int i = 0; i < tr.children.Count; i++) tr.children[i].go.CollectInChildren(list, includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = tr; t != null; t = t.parentT)
-			{
-				if (!t.go.activeInHierarchy) continue;
-				T found = t.go.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
@@ -162,26 +141,6 @@ namespace UnityEngine
 		{
 			if (!Runtime.Send(this, methodName, value, hasArg) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options, false); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { BroadcastMessage(methodName, value, options, true); }
-
-		void BroadcastMessage(string methodName, object value, SendMessageOptions options, bool hasArg)
-		{
-			if (!Broadcast(methodName, value, hasArg) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool Broadcast(string methodName, object value, bool hasArg)
-		{
-			bool any = Runtime.Send(this, methodName, value, hasArg);
-			Transform[] kids = tr.children.ToArray();
-			foreach (Transform k in kids)
-				if (!k.go.destroyed) any |= k.go.Broadcast(methodName, value, hasArg);
-			return any;
 		}
 
 		public static GameObject Find(string name)

@@ -34,14 +34,12 @@ namespace UnityEngine
 			return 0f;
 		}
 
-
 		public static bool GetButton(string buttonName) { KeyCode k; return buttons.TryGetValue(buttonName, out k) && held.Contains(k); }
 
 		static float Keys(KeyCode negative, KeyCode positive)
 		{
 			return (held.Contains(positive) ? 1f : 0f) - (held.Contains(negative) ? 1f : 0f);
 		}
-
 
 		internal static void HostSetKey(KeyCode key, bool isHeld) { pending[key] = isHeld; }
 

@@ -49,7 +49,7 @@ namespace UnityEngine
 			{
 				op.frames++;
 				op.progress = Math.Min(0.9f, op.frames * 0.3f);
-				if (op.frames < 4 || !op.allowSceneActivation) continue;
+				if (op.frames < 4) continue;
 				loading.Remove(op);
 				Load(op.scene);
 				op.progress = 1f;
@@ -64,7 +64,6 @@ namespace UnityEngine
 				if (!go.destroyed && go.tr.parentT == null && !go.keep && !go.prefabRoot) Runtime.DestroyNow(go);
 			int index = names.IndexOf(name);
 			Application.loadedLevelName = name;
-			Application.loadedLevel = index;
 			try { setups[name](); }
 			catch (Exception e) { Runtime.Report(e, "scene setup " + name); }
 			foreach (GameObject go in Runtime.objects.ToArray())

@@ -12,8 +12,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scheduler.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Scheduler.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Scheduler.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return Scheduler.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return Scheduler.IsInvoking(this, methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null, false); }
@@ -24,14 +22,7 @@ namespace UnityEngine
 			System.Reflection.MethodInfo m = Runtime.FindMethod(GetType(), methodName, hasArg);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			if (!go.live) { Scheduler.InactiveError(this, methodName); return null; }
-			IEnumerator e = Runtime.Call(this, m, value, hasArg) as IEnumerator;
-			return e == null ? null : Scheduler.Start(this, e, methodName);
+			return Runtime.Invoke(this, m, value, hasArg);
 		}
-
-		public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => c == routine); }
-		public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.methodName == methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -5,9 +5,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int nextId;
 		string objectName = "";
-		readonly int id = ++nextId;
 		internal bool destroyed;
 
 		protected Object() { }
@@ -17,8 +15,6 @@ namespace UnityEngine
 			get { Component c = this as Component; return c != null && c.go != null ? c.go.name : objectName; }
 			set { Component c = this as Component; if (c != null && c.go != null) c.go.name = value; else objectName = value; }
 		}
-
-		public int GetInstanceID() { return id; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 

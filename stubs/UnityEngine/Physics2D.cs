@@ -1,27 +1,21 @@
 // Stand-in for Unity's Physics2D and RaycastHit2D (UnityEngine); not Unity's code. Boxes only: overlap, push-out, contact messages.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
 	public struct RaycastHit2D
 	{
 		public Vector2 point { get; internal set; }
-		public Vector2 normal { get; internal set; }
-		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
 		public Collider2D collider { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
 	{
-		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
-		public static bool queriesHitTriggers = true;
 		const float Skin = 0.01f;
 
 		struct Pair : IEquatable<Pair>
@@ -30,7 +24,7 @@ namespace UnityEngine
 			public bool trigger;
 			public bool Equals(Pair o) { return ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b) && trigger == o.trigger; }
 			public override bool Equals(object o) { return o is Pair && Equals((Pair)o); }
-			public override int GetHashCode() { return a.GetInstanceID() * 7919 + b.GetInstanceID() * 31 + (trigger ? 1 : 0); }
+			public override int GetHashCode() { return RuntimeHelpers.GetHashCode(a) * 7919 + RuntimeHelpers.GetHashCode(b) * 31 + (trigger ? 1 : 0); }
 		}
 
 		static List<Pair> contacts = new List<Pair>();
@@ -44,40 +38,32 @@ namespace UnityEngine
 			ignored[layer2, layer1] = ignore;
 		}
 
-
 		internal static void Reset()
 		{
 			contacts.Clear();
 			Array.Clear(ignored, 0, ignored.Length);
 			gravity = new Vector2(0f, -9.81f);
-			queriesHitTriggers = true;
 		}
 
 		static List<Collider2D> Colliders()
 		{
 			List<Collider2D> list = new List<Collider2D>();
-			foreach (GameObject go in Runtime.objects)
-			{
-				if (go.destroyed || !go.live) continue;
-				foreach (Component c in go.components)
-				{
-					Collider2D col = c as Collider2D;
-					if (col != null && !col.destroyed && col.enabledField) list.Add(col);
-				}
-			}
+			foreach (Collider2D c in Runtime.Live<Collider2D>())
+				if (c.enabledField) list.Add(c);
 			return list;
+		}
+
+		static bool InMask(Collider2D c, int layerMask) { return ((1 << c.go.layer) & layerMask) != 0; }
+
+		// How far two boxes overlap along x and along y (negative: the gap between them).
+		static Vector2 Overlap(Vector2 loA, Vector2 hiA, Vector2 loB, Vector2 hiB)
+		{
+			return new Vector2(Math.Min(hiA.x, hiB.x) - Math.Max(loA.x, loB.x), Math.Min(hiA.y, hiB.y) - Math.Max(loA.y, loB.y));
 		}
 
 		internal static void Step(float dt)
 		{
-			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-			foreach (GameObject go in Runtime.objects)
-			{
-				if (go.destroyed || !go.live) continue;
-				foreach (Component c in go.components)
-					if (c is Rigidbody2D && !c.destroyed) bodies.Add((Rigidbody2D)c);
-			}
-			foreach (Rigidbody2D rb in bodies) rb.Integrate(dt);
+			foreach (Rigidbody2D rb in Runtime.Live<Rigidbody2D>()) rb.Integrate(dt);
 
 			List<Collider2D> cols = Colliders();
 			int n = cols.Count;
@@ -89,8 +75,7 @@ namespace UnityEngine
 				cols[i].GetBounds(out lo[i], out hi[i]);
 			}
 			List<Pair> now = new List<Pair>();
-			List<int[]> solid = new List<int[]>();
-			List<float> depth = new List<float>();
+			List<(int i, int j, float depth)> solid = new List<(int i, int j, float depth)>();
 			for (int i = 0; i < n; i++)
 			{
 				if (owner[i] == null) continue;
@@ -101,30 +86,25 @@ namespace UnityEngine
 					if (ignored[a.go.layer & 31, b.go.layer & 31]) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && owner[i].isKinematic && (owner[j] == null || owner[j].isKinematic)) continue;
-					float ox = Math.Min(hi[i].x, hi[j].x) - Math.Max(lo[i].x, lo[j].x);
-					float oy = Math.Min(hi[i].y, hi[j].y) - Math.Max(lo[i].y, lo[j].y);
+					Vector2 o = Overlap(lo[i], hi[i], lo[j], hi[j]);
 					if (trigger)
 					{
-						if (ox > 0f && oy > 0f) now.Add(new Pair { a = a, b = b, trigger = true });
+						if (o.x > 0f && o.y > 0f) now.Add(new Pair { a = a, b = b, trigger = true });
 						continue;
 					}
-					if (ox <= -Skin || oy <= -Skin) continue;
+					if (o.x <= -Skin || o.y <= -Skin) continue;
 					now.Add(new Pair { a = a, b = b });
-					if (ox > 0f && oy > 0f) { solid.Add(new[] { i, j }); depth.Add(ox * oy); }
+					if (o.x > 0f && o.y > 0f) solid.Add((i, j, o.x * o.y));
 				}
 			}
-			int[] order = new int[solid.Count];
-			for (int k = 0; k < order.Length; k++) order[k] = k;
-			Array.Sort(order, (x, y) => depth[y].CompareTo(depth[x]));
-			foreach (int k in order)
+			solid.Sort((x, y) => y.depth.CompareTo(x.depth));
+			foreach (var (i, j, _) in solid)
 			{
-				int i = solid[k][0], j = solid[k][1];
 				bool da = !owner[i].isKinematic, db = owner[j] != null && !owner[j].isKinematic;
 				cols[i].GetBounds(out lo[i], out hi[i]);
 				cols[j].GetBounds(out lo[j], out hi[j]);
-				float ox = Math.Min(hi[i].x, hi[j].x) - Math.Max(lo[i].x, lo[j].x);
-				float oy = Math.Min(hi[i].y, hi[j].y) - Math.Max(lo[i].y, lo[j].y);
-				if (ox > 0f && oy > 0f) Separate(owner[i], da, owner[j], db, lo[i], hi[i], lo[j], hi[j], ox, oy);
+				Vector2 o = Overlap(lo[i], hi[i], lo[j], hi[j]);
+				if (o.x > 0f && o.y > 0f) Separate(owner[i], da, owner[j], db, lo[i], hi[i], lo[j], hi[j], o.x, o.y);
 			}
 			List<Pair> before = contacts;
 			contacts = now;
@@ -166,24 +146,16 @@ namespace UnityEngine
 			if (self.destroyed || other.destroyed) return;
 			GameObject go = self.go;
 			Rigidbody2D own = self.attachedRigidbody;
-			object arg = other;
-			if (!trigger)
-			{
-				Rigidbody2D ob = other.attachedRigidbody;
-				Vector2 vo = ob != null ? ob.velocity : Vector2.zero, vs = own != null ? own.velocity : Vector2.zero;
-				arg = new Collision2D(other, ob, vo - vs);
-			}
+			object arg = trigger ? (object)other : new Collision2D(other, other.attachedRigidbody);
 			Runtime.Send(go, message, arg, true);
 			if (own != null && own.go != go) Runtime.Send(own.go, message, arg, true);
 		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius) { return OverlapCircle(point, radius, DefaultRaycastLayers); }
 
 		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
 		{
 			foreach (Collider2D c in Colliders())
 			{
-				if (((1 << c.go.layer) & layerMask) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+				if (!InMask(c, layerMask)) continue;
 				Vector2 lo, hi;
 				c.GetBounds(out lo, out hi);
 				float dx = point.x - Mathf.Clamp(point.x, lo.x, hi.x), dy = point.y - Mathf.Clamp(point.y, lo.y, hi.y);
@@ -192,9 +164,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			RaycastHit2D best = new RaycastHit2D();
@@ -202,47 +171,33 @@ namespace UnityEngine
 			Vector2 dir = direction.normalized;
 			foreach (Collider2D c in Colliders())
 			{
-				if (((1 << c.go.layer) & layerMask) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
-				Vector2 lo, hi, normal;
+				if (!InMask(c, layerMask)) continue;
+				Vector2 lo, hi;
 				c.GetBounds(out lo, out hi);
 				float t;
-				if (!Slab(origin, dir, lo, hi, out t, out normal) || t > distance || t >= bestT) continue;
+				if (!Slab(origin, dir, lo, hi, out t) || t > distance || t >= bestT) continue;
 				bestT = t;
-				best = new RaycastHit2D
-				{
-					collider = c,
-					distance = t,
-					point = origin + dir * t,
-					normal = normal,
-					fraction = float.IsInfinity(distance) ? 0f : (distance > 0f ? t / distance : 0f)
-				};
+				best = new RaycastHit2D { collider = c, point = origin + dir * t };
 			}
 			return best;
 		}
 
-		static bool Slab(Vector2 o, Vector2 d, Vector2 lo, Vector2 hi, out float t, out Vector2 normal)
+		// Where the ray o + d*t (t >= 0) enters the box, by the slab method.
+		static bool Slab(Vector2 o, Vector2 d, Vector2 lo, Vector2 hi, out float t)
 		{
 			float tmin = 0f, tmax = float.PositiveInfinity;
-			normal = Vector2.zero;
 			t = 0f;
 			for (int axis = 0; axis < 2; axis++)
 			{
-				float oa = axis == 0 ? o.x : o.y, da = axis == 0 ? d.x : d.y;
-				float l = axis == 0 ? lo.x : lo.y, h = axis == 0 ? hi.x : hi.y;
+				float oa = o[axis], da = d[axis], l = lo[axis], h = hi[axis];
 				if (Math.Abs(da) < 1e-8f)
 				{
 					if (oa < l || oa > h) return false;
 					continue;
 				}
 				float t1 = (l - oa) / da, t2 = (h - oa) / da;
-				float n = -1f;
-				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; n = 1f; }
-				if (t1 > tmin)
-				{
-					tmin = t1;
-					normal = axis == 0 ? new Vector2(n, 0f) : new Vector2(0f, n);
-				}
-				tmax = Math.Min(tmax, t2);
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
 				if (tmin > tmax) return false;
 			}
 			t = tmin;

@@ -10,7 +10,5 @@ namespace UnityEngine
 			get { return new Vector2(localPos.x, localPos.y); }
 			set { localPos = new Vector3(value.x, value.y, localPos.z); }
 		}
-
-		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 	}
 }

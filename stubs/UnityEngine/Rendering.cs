@@ -8,7 +8,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get; internal set; }
 
-
 		// As in Unity, the first read gives this renderer its own copy, so changing it leaves other renderers alone.
 		public Material material
 		{

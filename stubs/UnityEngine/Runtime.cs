@@ -76,10 +76,10 @@ namespace UnityEngine
 			return v;
 		}
 
-		internal static void Invoke(MonoBehaviour mb, MethodInfo m, object arg, bool hasArg)
+		internal static Coroutine Invoke(MonoBehaviour mb, MethodInfo m, object arg, bool hasArg)
 		{
 			IEnumerator e = Call(mb, m, arg, hasArg) as IEnumerator;
-			if (e != null) Scheduler.Start(mb, e, m.Name);
+			return e == null ? null : Scheduler.Start(mb, e, m.Name);
 		}
 
 		internal static bool Message(MonoBehaviour mb, string name)
@@ -104,6 +104,17 @@ namespace UnityEngine
 				Invoke(mb, m, arg, hasArg);
 			}
 			return any;
+		}
+
+		// The components of type T on live objects, in scene order.
+		internal static IEnumerable<T> Live<T>() where T : Component
+		{
+			foreach (GameObject go in objects)
+			{
+				if (go.destroyed || !go.live) continue;
+				foreach (Component c in go.components)
+					if (!c.destroyed && c is T) yield return (T)c;
+			}
 		}
 
 		internal static void Added(Component c)
@@ -168,9 +179,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
 			{
-				if (!mb.started || mb.destroyed || !mb.enabledField || !mb.go.live) continue;
-				MethodInfo m = FindMethod(mb.GetType(), message, false);
-				if (m != null) Invoke(mb, m, null, false);
+				if (mb.started && !mb.destroyed && mb.enabledField && mb.go.live) Message(mb, message);
 			}
 		}
 
@@ -189,17 +198,18 @@ namespace UnityEngine
 				toDestroy.Clear();
 				foreach (Object o in batch) DestroyNow(o);
 			}
+			Compact();
 		}
 
+		// Destroyed entries stay in objects/behaviours (every walk over them skips destroyed ones) until the next FlushDestroys compacts them.
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj == null) return;
 			GameObject go = obj as GameObject;
-			if ((object)go != null) { DestroyObject(go); Compact(); return; }
-			if (obj is Transform) { Debug.LogError("Can't destroy Transform component of '" + obj.name + "'."); return; }
-			Component c = obj as Component;
-			if ((object)c != null) { DestroyComponent(c); Compact(); return; }
-			obj.destroyed = true;
+			if ((object)go != null) DestroyObject(go);
+			else if (obj is Transform) Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
+			else if (obj is Component) DestroyComponent((Component)obj);
+			else obj.destroyed = true;
 		}
 
 		static void DestroyComponent(Component c)
@@ -208,8 +218,7 @@ namespace UnityEngine
 			if (mb != null)
 			{
 				if (c.go.live && mb.awoken && mb.enabledField) Message(mb, "OnDisable");
-				if (mb.awoken) Message(mb, "OnDestroy");
-				Scheduler.StopAll(mb);
+				End(mb);
 			}
 			c.destroyed = true;
 			c.go.components.Remove(c);
@@ -230,18 +239,21 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null && mb.awoken && !mb.destroyed)
-				{
-					Message(mb, "OnDestroy");
-					Scheduler.StopAll(mb);
-				}
+				if (mb != null && !mb.destroyed) End(mb);
 				c.destroyed = true;
 			}
 			go.destroyed = true;
 			foreach (Transform k in go.tr.children.ToArray()) DestroyTree(k.go);
 		}
 
-		internal static void Compact()
+		// A behaviour that was never awoken has no coroutines (they need a live object, and a live object's behaviours are awoken).
+		static void End(MonoBehaviour mb)
+		{
+			if (mb.awoken) Message(mb, "OnDestroy");
+			Scheduler.StopAll(mb);
+		}
+
+		static void Compact()
 		{
 			objects.RemoveAll(o => o.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);

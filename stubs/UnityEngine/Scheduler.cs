@@ -43,7 +43,12 @@ namespace UnityEngine
 		{
 			if (routine == null) return null;
 			if (owner.destroyed || !owner.go.live) { InactiveError(owner, methodName); return null; }
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			return Begin(owner, routine);
+		}
+
+		static Coroutine Begin(MonoBehaviour owner, IEnumerator routine)
+		{
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			running.Add(co);
 			Step(co);
 			return co;
@@ -98,9 +103,7 @@ namespace UnityEngine
 			}
 			else if (y is IEnumerator)
 			{
-				Coroutine c = new Coroutine { owner = co.owner, routine = (IEnumerator)y };
-				running.Add(c);
-				Step(c);
+				Coroutine c = Begin(co.owner, (IEnumerator)y);
 				if (!c.done) { c.parent = co; co.child = c; }
 			}
 		}
@@ -127,13 +130,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in running.ToArray())
-				if (co.owner == (object)owner && match(co)) Kill(co);
+				if (co.owner == (object)owner) Kill(co);
 		}
-
-		internal static void StopAll(MonoBehaviour owner) { Stop(owner, c => true); }
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
 		{
@@ -147,13 +148,6 @@ namespace UnityEngine
 			invokes.RemoveAll(p => p.cancelled);
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			foreach (Pending p in invokes)
-				if (!p.cancelled && p.owner == (object)owner && (method == null || p.method == method)) return true;
-			return false;
-		}
-
 		internal static void RunInvokes()
 		{
 			foreach (Pending p in invokes.ToArray())
@@ -163,9 +157,8 @@ namespace UnityEngine
 				if (Time.timeD + Eps < p.time) continue;
 				if (p.repeat > 0f) p.time += p.repeat;
 				else p.cancelled = true;
-				System.Reflection.MethodInfo m = Runtime.FindMethod(p.owner.GetType(), p.method, false);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
-				else Runtime.Invoke(p.owner, m, null, false);
+				if (!Runtime.Message(p.owner, p.method))
+					Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
 			}
 			invokes.RemoveAll(p => p.cancelled);
 		}

@@ -32,20 +32,13 @@ namespace UnityEngine
 			set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale { get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -74,6 +67,13 @@ namespace UnityEngine
 
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
+		internal void CopyLocal(Transform t)
+		{
+			localPos = t.localPos;
+			localRot = t.localRot;
+			localScl = t.localScl;
+		}
+
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index) { return children[index]; }
@@ -95,7 +95,6 @@ namespace UnityEngine
 
 		public Transform FindChild(string path) { return Find(path); }
 
-
 		public IEnumerator GetEnumerator()
 		{
 			for (int i = 0; i < children.Count; i++) yield return children[i];
@@ -114,33 +113,15 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public void Rotate(Vector3 eulers) { Rotate(Quaternion.Euler(eulers), Space.Self); }
+		public void Rotate(Vector3 axis, float angle, Space relativeTo) { Rotate(Quaternion.AngleAxis(angle, axis), relativeTo); }
 
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
+		void Rotate(Quaternion q, Space relativeTo)
 		{
-			Quaternion q = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self) localRot = localRot * q;
 			else rotation = q * rotation;
 		}
 
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
+		public void Translate(float x, float y, float z) { position = position + rotation * new Vector3(x, y, z); }
 	}
 }

@@ -19,12 +19,9 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
-
 		float fill = 1f;
 
 		public Sprite sprite { get; set; }
-		public Type type { get; set; }
 		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 
 		public void SetNativeSize() { }
@@ -44,46 +41,23 @@ namespace UnityEngine.UI
 		{
 			if (!interactable) return false;
 			for (Transform t = transform; t != null; t = t.parent)
-			{
 				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-				{
-					if (!g.enabled) continue;
-					if (!g.interactable) return false;
-					if (g.ignoreParentGroups) return true;
-				}
-			}
+					if (g.enabled && !g.interactable) return false;
 			return true;
 		}
 	}
 
 	public class Button : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent
-		{
-			internal Button owner;
-		}
+		public class ButtonClickedEvent : UnityEvent { }
 
+		// Instantiate gives a copy its own event with the same listeners (Cloner copies the stand-in's own objects).
 		ButtonClickedEvent click = new ButtonClickedEvent();
 
-		// A copy made by Instantiate gets its own event (with the same listeners), as in Unity.
-		public ButtonClickedEvent onClick
-		{
-			get
-			{
-				if (click.owner == null) click.owner = this;
-				else if (click.owner != this)
-				{
-					ButtonClickedEvent copy = new ButtonClickedEvent { owner = this };
-					copy.CopyListeners(click);
-					click = copy;
-				}
-				return click;
-			}
-			set { click = value; if (value != null) value.owner = this; }
-		}
+		public ButtonClickedEvent onClick { get { return click; } }
 
 		// Host side: a click on the button as a player would make it. Nothing happens when the button is inactive,
-		// not interactable, under a CanvasGroup that blocks it, or under a disabled GraphicRaycaster. Returns whether onClick ran.
+		// not interactable (itself or by a CanvasGroup above it), or under a disabled GraphicRaycaster. Returns whether onClick ran.
 		public bool HostClick()
 		{
 			if (!this || !enabled || !gameObject.activeInHierarchy || !IsInteractable()) return false;
@@ -95,8 +69,6 @@ namespace UnityEngine.UI
 					if (!r.enabled) return false;
 					break;
 				}
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
-					if (g.enabled && !g.blocksRaycasts) return false;
 			}
 			onClick.Invoke();
 			return true;
@@ -119,7 +91,5 @@ namespace UnityEngine
 
 		public float alpha { get { return a; } set { a = Mathf.Clamp01(value); } }
 		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
-		public bool ignoreParentGroups { get; set; }
 	}
 }
