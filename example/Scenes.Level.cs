@@ -29,7 +29,7 @@ public static partial class Scenes
 		GameObject ui = BuildHud();
 
 		GameObject managers = Make("GameManager", null, false);
-		managers.AddComponent<AudioSource>();
+		managers.AddComponent<AudioSource>().loop = true;
 		GameManager gm = managers.AddComponent<GameManager>();
 		managers.AddComponent<CheckPointManager>();
 		InventoryManager inv = managers.AddComponent<InventoryManager>();
@@ -144,6 +144,7 @@ public static partial class Scenes
 		Character c = go.AddComponent<Character>();
 		LvSet(c, "whatIsGround", (LayerMask)(1 << GroundLayer));
 		LvSet(c, "jumpForce", 700f);
+		LvSet(c, "airControl", true);
 		c.mWeapon = weapon;
 		c.mRightHandTrans = hand.transform;
 		for (int i = 0; i < 5; i++) c.mHealthSprites.Add(new Sprite(name + "_health" + i));
