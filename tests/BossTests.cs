@@ -136,6 +136,7 @@ public class BossTests
 		Assert.False(boss.mLevel1Terrain.activeSelf);
 		Assert.False(boss.mLevel2Terrain.activeSelf);
 		Assert.Equal(1, PlayerPrefs.GetInt("BeatBlackKnight"));
+		Assert.Contains("Victory/Boss Defeated/Black Knight/1", Fade.instance.mAnalytics.events);
 		ViewMap("Credits");
 	}
 

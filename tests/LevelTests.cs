@@ -139,9 +139,19 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void J16_Damage_Death_RespawnAtCheckpoint()
+	public void J16_Damage_Death_RespawnAtCheckpoint_KeepsWhatWasTakenAndKilled()
 	{
 		Character player = Play();
+		Walk(KeyCode.RightArrow, 0.6f);
+		player.transform.position = new Vector3(34, 0.05f, 0);
+		Engine.RunFrames(3);
+		player.transform.position = new Vector3(26, 0.05f, 0);
+		Engine.RunFrames(3);
+		Hazard skeleton = GameObject.Find("Skeleton").GetComponent<Hazard>();
+		player.transform.position = skeleton.transform.position + new Vector3(-1.2f, -1, 0);
+		Engine.Press(KeyCode.A);
+		Engine.RunFrames(2);
+		Assert.False(skeleton.gameObject.activeSelf);
 		player.transform.position = new Vector3(130, 0.05f, 0);
 		Engine.RunFrames(3);
 		Assert.Equal(75f, player.mHealth);
@@ -158,8 +168,12 @@ public class LevelTests
 		Assert.False(Gm.mGameOver);
 		Assert.Equal(100f, player.mHealth);
 		Assert.True(Platformer2DUserControl.playerHasControl);
-		Assert.InRange(player.transform.position.x, -1f, 1f);
+		Assert.InRange(player.transform.position.x, 33f, 35f);
 		Assert.True(player.grounded);
+		Assert.Equal("1", Inv.mGoldenScoobySnacksLabel.text);
+		Assert.False(Item("GoldenScoobySnack 1").gameObject.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("Level1GoldenScoobySnack 1"));
+		Assert.False(skeleton.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -278,27 +292,6 @@ public class LevelTests
 		Engine.RunSeconds(6);
 		Assert.Equal(75f, player.mHealth);
 		Assert.Equal(Inv.mYellow, Inv.mHealthFill.color);
-	}
-
-	[Fact]
-	public void Rule_RespawnRestoresOnlyWhatWasTakenSinceCheckpoint()
-	{
-		Character player = Play();
-		Walk(KeyCode.RightArrow, 0.6f);
-		player.transform.position = new Vector3(34, 0.05f, 0);
-		Engine.RunFrames(3);
-		player.transform.position = new Vector3(26, 0.05f, 0);
-		Engine.RunFrames(3);
-		Assert.Equal("1", Inv.mGoldenScoobySnacksLabel.text);
-		player.TakeDamage(100, null);
-		Engine.RunSeconds(8);
-		Assert.False(Gm.mGameOver);
-		Assert.Equal("1", Inv.mScoobySnacksLabel.text);
-		Assert.Equal("0", Inv.mGoldenScoobySnacksLabel.text);
-		Assert.False(Item("ScoobySnack 0").gameObject.activeSelf);
-		Assert.True(Item("GoldenScoobySnack 1").gameObject.activeSelf);
-		Assert.True(Item("GoldenScoobySnack 1").GetComponent<CircleCollider2D>().enabled);
-		Assert.InRange(player.transform.position.x, 33f, 35f);
 	}
 
 	[Fact]

@@ -376,9 +376,9 @@ public class Boss : MonoBehaviour
             Invoke("callEndLevelWipe", 1.5f);
             anim.SetTrigger("Hurt");
             CheckPointManager.instance.SaveData(null);
+            GameManager.instance.mBeatLevel5Boss = true;
             GameManager.instance.mEndGameScreen();
             mParticleSystem.gameObject.SetActive(false);
-            GameManager.instance.mBeatLevel5Boss = true;
             PlayerPrefs.SetInt("BeatBlackKnight", 1);
             SoundManager.instance.PlayClip(m_soundKnightDeath);
         }

@@ -298,6 +298,7 @@ public class GameManager : MonoBehaviour
         Platformer2DUserControl.playerHasControl = false;
         character.animator.SetTrigger("Lose");
         mScooby.GetComponent<Animator>().SetTrigger("Lose");
+        CheckPointManager.instance.SaveData();
         WipeScreen();
 	}
 
