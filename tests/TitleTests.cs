@@ -140,6 +140,8 @@ public class TitleTests
 		Open("TitleScene", mobile: true);
 		Click("FR");
 		Assert.Equal(LanguageCode.FR, Language.CurrentLanguage());
+		Assert.Equal("Jouer", GameObject.Find("PlayButton/Label").GetComponent<Text>().text);
+		Assert.Equal("Règles", Language.Get("policies"));
 		Assert.Equal("", PlayerPrefs.GetString("CurrentCode"));
 	}
 
