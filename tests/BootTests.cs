@@ -27,7 +27,10 @@ public class BootTests
 		List<string> loads = Boot();
 		GameShell shell = GameShell.instance;
 		Fade fade = Fade.instance;
-		Engine.RunSeconds(2.9f);
+		Engine.RunSeconds(2);
+		Assert.True(fade.mLogoImage.gameObject.activeSelf);
+		Assert.Equal(1f, fade.mFadeImage.color.a);
+		Engine.RunSeconds(0.9f);
 		Assert.Equal("InitialLoadingScene", Application.loadedLevelName);
 		for (int i = 0; i < 10 && Application.loadedLevelName != "TitleScene"; i++)
 			Engine.RunFrames(1);

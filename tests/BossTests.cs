@@ -74,7 +74,7 @@ public class BossTests
 
 	static void ViewMap(string next)
 	{
-		Assert.True(GameManager.instance.mContinueButton.GetComponent<Button>().HostClick());
+		Assert.True(Until(() => GameManager.instance.mContinueButton.GetComponent<Button>().HostClick(), 15));
 		Engine.RunSeconds(3);
 		Assert.Equal(next, Application.loadedLevelName);
 	}

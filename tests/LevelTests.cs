@@ -117,6 +117,7 @@ public class LevelTests
 		Inv.mGoldenKey.GetComponent<Button>().onClick.Invoke();
 		Assert.Same(Inv.mNewspaper.keySprites[1], Inv.mKeyPopUpImage.sprite);
 		Assert.Equal(0f, Time.timeScale);
+		Assert.False(Inv.mTutorialX.GetComponent<Button>().HostClick());
 		Engine.Press(KeyCode.Escape);
 		Engine.RunFrames(1);
 		Assert.Equal(1f, Time.timeScale);

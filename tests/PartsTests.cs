@@ -26,6 +26,11 @@ public class PartsTests
 		Engine.RunFrames(3);
 		Assert.Contains("Attack", skeleton.GetComponent<Animator>().triggersSet);
 		Assert.Equal(0f, skeleton.mStationary);
+		player.mInvincible = true;
+		player.mInvincibleTimer = 1e6f;
+		int clipEnds = 0;
+		for (int i = 0; i < 60; i++, clipEnds += skeleton.mStationary == 1 ? 1 : 0) Engine.RunFrames(1);
+		Assert.InRange(clipEnds, 1, (int)(2 * skeleton.GetComponent<Animator>().speed));
 
 		Play(2, 160);
 		LivingObject skull = Find("HomingSkull").GetComponent<LivingObject>();

@@ -10,6 +10,7 @@ namespace UnityEngine
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		readonly List<TriggerEvent> events = new List<TriggerEvent>();
+		readonly Dictionary<string, int> pending = new Dictionary<string, int>();
 
 		class TriggerEvent
 		{
@@ -26,7 +27,7 @@ namespace UnityEngine
 		{
 			triggersSet.Add(name);
 			bools[name] = true;
-			if (!enabled || !gameObject.activeInHierarchy || speed <= 0f) return;
+			if (!enabled || !gameObject.activeInHierarchy || speed <= 0f || GetPending(name) > 0) return;
 			foreach (TriggerEvent e in events)
 				if (e.trigger == name) Schedule(e, e.delay / speed);
 		}
@@ -39,7 +40,7 @@ namespace UnityEngine
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 
 		// Host side, for the clip's animation events: after SetTrigger(trigger), once delay seconds (at speed 1) have passed,
-		// the message is sent to this object.
+		// the message is sent to this object. The clip plays once: setting the trigger again while its events are pending adds none.
 		public void AddEvent(string trigger, float delay, string message)
 		{
 			events.Add(new TriggerEvent { trigger = trigger, delay = delay, message = message });
@@ -51,10 +52,14 @@ namespace UnityEngine
 			events.Add(new TriggerEvent { trigger = trigger, delay = delay, message = message, parameter = parameter, hasParameter = true });
 		}
 
+		int GetPending(string trigger) { int n; return pending.TryGetValue(trigger, out n) ? n : 0; }
+
 		void Schedule(TriggerEvent e, float delay)
 		{
+			pending[e.trigger] = GetPending(e.trigger) + 1;
 			Scheduler.After(delay, () =>
 			{
+				pending[e.trigger]--;
 				if (!this || !enabled || !gameObject.activeInHierarchy) return;
 				if (e.hasParameter) gameObject.SendMessage(e.message, e.parameter, SendMessageOptions.DontRequireReceiver);
 				else gameObject.SendMessage(e.message, SendMessageOptions.DontRequireReceiver);

@@ -10,6 +10,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action> setups = new Dictionary<string, Action>();
 		static readonly List<AsyncOperation> loading = new List<AsyncOperation>();
 		static string pending;
+		static bool started;
 		internal static Action<string> loaded;
 
 		internal static void Register(string name, Action setup)
@@ -66,8 +67,10 @@ namespace UnityEngine
 			Application.loadedLevelName = name;
 			try { setups[name](); }
 			catch (Exception e) { Runtime.Report(e, "scene setup " + name); }
-			foreach (GameObject go in Runtime.objects.ToArray())
-				if (!go.destroyed && go.live) Runtime.Send(go, "OnLevelWasLoaded", index, true);
+			if (started)
+				foreach (GameObject go in Runtime.objects.ToArray())
+					if (!go.destroyed && go.live) Runtime.Send(go, "OnLevelWasLoaded", index, true);
+			started = true;
 			Runtime.FlushDestroys();
 			if (loaded != null) loaded(name);
 		}
@@ -78,6 +81,7 @@ namespace UnityEngine
 			setups.Clear();
 			loading.Clear();
 			pending = null;
+			started = false;
 			loaded = null;
 		}
 	}

@@ -57,10 +57,13 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick { get { return click; } }
 
 		// Host side: a click on the button as a player would make it. Nothing happens when the button is inactive,
-		// not interactable (itself or by a CanvasGroup above it), or under a disabled GraphicRaycaster. Returns whether onClick ran.
+		// not interactable (itself or by a CanvasGroup above it), of zero size (a zero x or y scale on it or above it),
+		// or under a disabled GraphicRaycaster. Returns whether onClick ran.
 		public bool HostClick()
 		{
 			if (!this || !enabled || !gameObject.activeInHierarchy || !IsInteractable()) return false;
+			for (Transform t = transform; t != null; t = t.parent)
+				if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				GraphicRaycaster r = t.GetComponent<GraphicRaycaster>();
