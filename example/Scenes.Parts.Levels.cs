@@ -69,8 +69,8 @@ public static partial class Scenes
 		t.mHorizontalForce = 0.5f;
 		t.mRepositionOffset = new Vector3(0, 0.6f, 0);
 
-		Box("OneWayPlatform", new Vector3(135, 4, 0), new Vector2(4, 0.5f), root, false).AddComponent<Platform>();
-		GameObject breaking = Box("BreakingPlatform", new Vector3(145, 4, 0), new Vector2(4, 0.5f), root, false, false);
+		Solid("OneWayPlatform", new Vector3(135, 2, 0), new Vector2(4, 0.5f), root).AddComponent<Platform>();
+		GameObject breaking = Box("BreakingPlatform", new Vector3(145, 2, 0), new Vector2(4, 0.5f), root, false, false);
 		breaking.layer = GroundLayer;
 		breaking.AddComponent<Rigidbody2D>().isKinematic = true;
 		Platform p = breaking.AddComponent<Platform>();

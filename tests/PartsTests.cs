@@ -172,9 +172,28 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void J20_ElevatorCarriesThePlayerAndStopsAtTheTop_LavaResetsOnDeath()
+	public void J20_TrampolineAndPlatforms_ElevatorStopsAtTheTop_LavaResetsOnDeath()
 	{
-		Character player = Play(4, 180);
+		Character player = Play(2, 120, 2);
+		Engine.SetKey(KeyCode.RightArrow, true);
+		Engine.RunSeconds(2);
+		Engine.SetKey(KeyCode.RightArrow, false);
+		Assert.True(player.transform.position.x > 125f && player.grounded);
+		player.transform.position = new Vector3(135, 0.05f, 0);
+		Engine.Press(KeyCode.Space);
+		Engine.RunSeconds(1);
+		Assert.True(player.grounded);
+		Assert.Equal(2.25f, player.transform.position.y, 1);
+		Engine.SetKey(KeyCode.RightArrow, true);
+		Engine.RunSeconds(0.15f);
+		Engine.Press(KeyCode.Space);
+		for (int i = 0; i < 30 && player.transform.position.x < 144.5f; i++) Engine.RunFrames(1);
+		Engine.SetKey(KeyCode.RightArrow, false);
+		Engine.RunSeconds(1.5f);
+		Assert.True(Find("BreakingPlatform") == null && Find("PlatformRubble"));
+		Assert.Equal(0f, player.transform.position.y, 1);
+
+		player = Play(4, 180);
 		Elevator elevator = Find("Elevator3").GetComponent<Elevator>();
 		Engine.RunSeconds(6);
 		Assert.True(elevator.mPressed);
