@@ -149,7 +149,7 @@ public static partial class Scenes
 		sa.mSoundWhenHitGround = new AudioClip[] { new AudioClip("axe_hit") };
 		axe.SetActive(true);
 
-		GameObject gate = Box("SwitchGate", new Vector3(150, 2, 0), new Vector2(2, 4), root);
+		GameObject gate = LockBoxes("SwitchGate", new Vector3(150, 2, 0), root);
 		gate.AddComponent<SpriteRenderer>().sprite = new Sprite("gate");
 		gate.AddComponent<Animator>();
 		LockedDoor gateLock = gate.AddComponent<LockedDoor>();

@@ -75,7 +75,7 @@ public static partial class Scenes
 
 	static LockedDoor TreasureDoor(string name, float x, int key, Transform parent)
 	{
-		GameObject go = Box(name, new Vector3(x, 2, 0), new Vector2(2, 4), parent);
+		GameObject go = LockBoxes(name, new Vector3(x, 2, 0), parent);
 		go.AddComponent<SpriteRenderer>().sprite = new Sprite("treasure_door");
 		go.AddComponent<Animator>();
 		LockedDoor door = go.AddComponent<LockedDoor>();
@@ -92,9 +92,19 @@ public static partial class Scenes
 		return door;
 	}
 
+	// A locked door's boxes: first the solid one (the one the scripts disable to open it), then a wider trigger for the approach.
+	static GameObject LockBoxes(string name, Vector3 position, Transform parent)
+	{
+		GameObject go = Box(name, position, new Vector2(2, 4), parent, false);
+		BoxCollider2D approach = go.AddComponent<BoxCollider2D>();
+		approach.size = new Vector2(4, 4);
+		approach.isTrigger = true;
+		return go;
+	}
+
 	static LockedDoor BossDoor(string name, float x, Transform parent)
 	{
-		GameObject go = Box(name, new Vector3(x, 2, 0), new Vector2(2, 4), parent);
+		GameObject go = LockBoxes(name, new Vector3(x, 2, 0), parent);
 		go.AddComponent<SpriteRenderer>().sprite = new Sprite("boss_door");
 		go.AddComponent<Animator>();
 		LockedDoor door = go.AddComponent<LockedDoor>();

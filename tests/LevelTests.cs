@@ -18,7 +18,7 @@ public class LevelTests
 		return Gm.character;
 	}
 
-	static void Walk(KeyCode arrow, float seconds)
+	internal static void Walk(KeyCode arrow, float seconds)
 	{
 		Engine.SetKey(arrow, true);
 		Engine.RunSeconds(seconds);

@@ -101,45 +101,43 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void Rule_LocksOpenOnlyWithTheirKey()
+	public void Rule_LockedDoorsStopThePlayer_OnlyTheirKeyOpensThem()
 	{
-		Character player = Play(1, 50, 0.05f, "treasure1DoorTutorial");
+		Character player = Play(1, 44, 0.05f, "treasure1DoorTutorial");
 		LockedDoor door1 = Find("TreasureDoor1").GetComponent<LockedDoor>();
-		Engine.RunFrames(3);
+		LevelTests.Walk(KeyCode.RightArrow, 1);
+		Assert.InRange(player.transform.position.x, 47f, 49f);
 		Assert.False(door1.mOpened);
-		Assert.True(door1.GetComponent<BoxCollider2D>().enabled);
 		Assert.True(GameManager.instance.mScooby.GetComponent<Animator>().GetBool("Hint"));
-
-		player.transform.position = new Vector3(42, 0.05f, 0);
-		Engine.RunFrames(3);
+		LevelTests.Walk(KeyCode.LeftArrow, 0.7f);
 		Assert.Equal(1, PlayerPrefs.GetInt("Level1TreasureKey1"));
-		player.transform.position = new Vector3(46, 0.05f, 0);
-		Engine.RunFrames(3);
-		Assert.True(player.mRightHandTrans.FindChild("TreasureKey1").gameObject.activeSelf);
-		player.transform.position = new Vector3(50, 0.05f, 0);
+		LevelTests.Walk(KeyCode.RightArrow, 1);
 		Engine.RunSeconds(3);
 		Assert.True(door1.mOpened);
 		Assert.False(door1.GetComponent<BoxCollider2D>().enabled);
-		Assert.Contains("Open", door1.GetComponent<Animator>().triggersSet);
 		Assert.True(Find("TreasureChest1").activeSelf);
-		Assert.True(Platformer2DUserControl.playerHasControl);
+		LevelTests.Walk(KeyCode.RightArrow, 0.5f);
+		Assert.True(player.transform.position.x > 51f);
 
-		player.transform.position = new Vector3(70, 0.05f, 0);
-		Engine.RunFrames(3);
+		player.transform.position = new Vector3(66, 0.05f, 0);
+		LevelTests.Walk(KeyCode.RightArrow, 1);
+		Assert.InRange(player.transform.position.x, 67f, 69f);
 		Assert.False(Find("TreasureDoor2").GetComponent<LockedDoor>().mOpened);
 
-		LockedDoor boss = Find("BossDoor").GetComponent<LockedDoor>();
-		player.transform.position = new Vector3(285, 0.05f, 0);
-		Engine.RunFrames(3);
+		player = Play(1, 280);
+		LevelTests.Walk(KeyCode.RightArrow, 1);
+		Assert.InRange(player.transform.position.x, 282f, 284f);
+		Assert.Equal(Language.Get("bossDoorTutorial"), InventoryManager.instance.mTutorialText.text);
+		Engine.Press(KeyCode.Escape);
+		Engine.RunFrames(2);
+
+		player = Play(1, 280, 0.05f, "Level1BossKeyParts");
+		Animator boss = Find("BossDoor").GetComponent<Animator>();
+		LevelTests.Walk(KeyCode.RightArrow, 1.2f);
+		Assert.True(player.transform.position.x > 288f);
+		Assert.Single(boss.triggersSet, "Open");
+		Assert.Single(boss.triggersSet, "Close");
 		Assert.True(boss.GetComponent<BoxCollider2D>().enabled);
-		InventoryManager.instance.HideTutorialText();
-		player.transform.position = new Vector3(275, 0.05f, 0);
-		Engine.RunFrames(3);
-		InventoryManager.instance.mBossKeyCollected = true;
-		player.transform.position = new Vector3(285, 0.05f, 0);
-		Engine.RunFrames(3);
-		Assert.False(boss.GetComponent<BoxCollider2D>().enabled);
-		Assert.Contains("Open", boss.GetComponent<Animator>().triggersSet);
 	}
 
 	[Fact]
