@@ -227,10 +227,11 @@ public class LevelTests
 		Assert.DoesNotContain(Sound.m_Hurt[0], Sound.sourceSFX.played);
 		Engine.RunSeconds(0.3f);
 		Assert.Contains(Sound.m_Hurt[0], Sound.sourceSFX.played);
-		AudioClip loop = new AudioClip("loop") { length = 10 };
+		AudioClip loop = new AudioClip("loop") { length = 0.3f };
 		Sound.PlayClipLooping(loop, 0.4f, 1);
+		Engine.RunSeconds(0.9f);
 		Assert.True(Sound.mSource.isPlaying);
-		Engine.RunSeconds(1.1f);
+		Engine.RunSeconds(0.2f);
 		Assert.False(Sound.mSource.isPlaying);
 
 		Sound.PlayBossMusic();
