@@ -1,6 +1,8 @@
 // Host side: plays the part of Unity's scene file for Level3's boss room: the Headless Horseman, his burning platforms, switches, hangar doors and the biplane.
-// Room x [400, 480]: trampolines x=404/476 under the switches (y=12) that open the hangar doors x=402/478; platforms lowered to y=2.5 at x=412/468;
-// burning platforms y=5.5 at x=425/440/455; the biplane's art flies x 360 -> 520 at y=12 when its Animator gets "Attack".
+// Room x [400, 480]: trampolines x=428/452 (6 wide once grown) under the switches (y=12) that open the hangar doors x=402/478; between the pads the horseman
+// charges (stops x=432/448) and patrols (x=434/446) under burning platforms y=5.5 at x=436/440/444; a bounce (about 2.7 s in the air) carries a player
+// steering with the arrows from one pad to the other, within the time a switch stays on; platforms lowered to y=2.5 at x=412/468;
+// the biplane's art flies x 360 -> 520 at y=12 when its Animator gets "Attack".
 using UnityEngine;
 
 public static partial class Scenes
@@ -12,7 +14,7 @@ public static partial class Scenes
 		Switch left = HangarSwitch("Left", -1, hangar), right = HangarSwitch("Right", 1, hangar);
 		GameObject liftLeft = Solid("LoweredPlatformLeft", new Vector3(412, 10, 0), new Vector2(5, 1), room);
 		GameObject liftRight = Solid("LoweredPlatformRight", new Vector3(468, 10, 0), new Vector2(5, 1), room);
-		Trampoline padLeft = Pad("TrampolineLeft", 404, room), padRight = Pad("TrampolineRight", 476, room);
+		Trampoline padLeft = Pad("TrampolineLeft", 428, room), padRight = Pad("TrampolineRight", 452, room);
 		GameObject plane = Make("Biplane", room, false);
 		plane.transform.position = new Vector3(440, 12, 0);
 		plane.AddComponent<Animator>().AddEvent("Attack", 0, "FlyBy");
@@ -27,7 +29,7 @@ public static partial class Scenes
 		GameObject cup = Prefab("FlamingCup", 0, typeof(SpriteRenderer), typeof(BossHorsemanCup));
 		GameObject burger = Prefab("Hamburger", 3, typeof(SpriteRenderer));
 		cpm.mBossPrefab = Twice(prefab => {
-			BossHeadlessHorseman b = BossRoot<BossHeadlessHorseman>("HeadlessHorseman", new Vector3(470, 0, 0), prefab, new Vector2(3, 4));
+			BossHeadlessHorseman b = BossRoot<BossHeadlessHorseman>("HeadlessHorseman", new Vector3(446, 0, 0), prefab, new Vector2(3, 4));
 			b.GetComponent<BoxCollider2D>().enabled = false;
 			b.m_SourceGallop = b.gameObject.AddComponent<AudioSource>();
 			BossWeapon(b, new Vector2(0, 2), new Vector2(3.4f, 4)).enabled = false;
@@ -51,14 +53,14 @@ public static partial class Scenes
 			b.mEndLevelWipeTarget.localPosition = new Vector3(0, 2, 0);
 			Transform trigger = Trigger(b, 405, new Vector3(440, 5, 0), 400).transform;
 			for (int i = 0; i < 3; i++) {
-				BossFirePlatform p = Solid("BurningPlatform" + i, new Vector3(425 + 15 * i, 5.5f, 0), new Vector2(6, 1), trigger).AddComponent<BossFirePlatform>();
+				BossFirePlatform p = Solid("BurningPlatform" + i, new Vector3(436 + 4 * i, 5.5f, 0), new Vector2(4, 1), trigger).AddComponent<BossFirePlatform>();
 				p.m_effectFire = Make<ParticleSystem>("Fire", p.transform).gameObject;
 				p.m_effectTarget = Make<ParticleSystem>("Target", p.transform).gameObject;
 			}
-			NavTarget("ChargeTargetLeft", 408, BossNavTarget.TargetType.ChargeTarget, trigger);
-			NavTarget("ChargeTargetRight", 472, BossNavTarget.TargetType.ChargeTarget, trigger);
-			NavTarget("PatrolTargetLeft", 410, BossNavTarget.TargetType.PatrolTarget, trigger);
-			NavTarget("PatrolTargetRight", 470, BossNavTarget.TargetType.PatrolTarget, trigger);
+			NavTarget("ChargeTargetLeft", 432, BossNavTarget.TargetType.ChargeTarget, trigger);
+			NavTarget("ChargeTargetRight", 448, BossNavTarget.TargetType.ChargeTarget, trigger);
+			NavTarget("PatrolTargetLeft", 434, BossNavTarget.TargetType.PatrolTarget, trigger);
+			NavTarget("PatrolTargetRight", 446, BossNavTarget.TargetType.PatrolTarget, trigger);
 			Make<BossGroundLevel>("BossGroundLevel", trigger).transform.position = new Vector3(440, 2.5f, 0);
 			return b;
 		});
@@ -76,7 +78,7 @@ public static partial class Scenes
 		LockedDoor locked = door.AddComponent<LockedDoor>();
 		door.SetActive(true);
 		GameObject go = Make("Switch" + side, hangar.parent, false);
-		go.transform.position = new Vector3(440 + 36 * dir, 12, 0);
+		go.transform.position = new Vector3(440 + 12 * dir, 12, 0);
 		go.AddComponent<SpriteRenderer>();
 		go.AddComponent<Animator>();
 		go.AddComponent<BoxCollider2D>().isTrigger = true;
@@ -95,7 +97,7 @@ public static partial class Scenes
 		box.size = new Vector2(2, 1);
 		box.isTrigger = true;
 		Trampoline t = go.AddComponent<Trampoline>();
-		t.mVerticleForce = 1.5f;
+		t.mVerticleForce = 2;
 		t.mRepositionOffset = new Vector3(0, 1, 0);
 		go.SetActive(true);
 		return t;

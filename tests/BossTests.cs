@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J24: each boss fought from its trigger to its defeat (the player kept unhurt, placed by the boss and swinging its weapon), and the rules around.
+// J24: each boss fought from its trigger to its defeat (the player kept unhurt, placed by the boss and swinging its weapon; the Headless Horseman with the keys alone), and the rules around.
 public class BossTests
 {
 	static Character Player => GameManager.instance.character;
@@ -54,14 +54,14 @@ public class BossTests
 	}
 
 	// Hits the boss each time its phases leave it open, until it is beaten: the end screen shows and the level is saved.
-	static void Beat(Boss boss, Boss.Phases open, Func<bool> ready = null, Action round = null)
+	static void Beat(Boss boss, Boss.Phases open, Func<bool> ready = null, Action round = null, Action<Boss> hit = null)
 	{
 		for (int i = 0; boss.mHealth > 0; i++) {
 			Assert.True(i < 3, "three hits beat a boss");
 			round?.Invoke();
 			float health = boss.mHealth;
 			Assert.True(Until(() => boss.mCurrentPhase == open && (ready == null || ready()), 60), "open to hits: " + boss.mCurrentPhase);
-			Hit(boss);
+			(hit ?? Hit)(boss);
 			Assert.Equal(health - 35, boss.mHealth);
 			Until(() => boss.mCurrentPhase != open, 6);
 		}
@@ -94,28 +94,40 @@ public class BossTests
 		Beat(boss, Boss.Phases.five, () => boss.mDizzyParticles.activeSelf);
 	}
 
+	static float X => Player.transform.position.x;
+
+	// Holds an arrow, as a player steers, until done; then lets go.
+	static void Steer(KeyCode arrow, Func<bool> done)
+	{
+		Engine.SetKey(arrow, true);
+		Assert.True(Until(done, 10), "steering with " + arrow);
+		Engine.SetKey(arrow, false);
+	}
+
+	// Keys only after the trigger: a burning platform hurts; the pads (x 428, 452) bounce the player into the switches above them and over the horseman.
 	[Fact]
 	public void J24_HeadlessHorseman_SwitchesOpenTheDoorsAndTheBiplaneStunsHim()
 	{
 		Load(3);
-		Boss boss = Enter(405);
-		Place(440, 6);
-		BossFirePlatform burning = null;
-		Assert.True(Until(() => (burning = Array.Find(UnityEngine.Object.FindObjectsOfType<BossFirePlatform>(), p => p.IsOnFire)) != null, 20));
 		Invincible(false);
-		Place(burning.transform.position.x, 6);
-		Engine.RunFrames(3);
-		Assert.Equal(75, Player.mHealth);
-		Invincible(true);
+		Boss boss = Enter(405);
+		Switch left = GameObject.Find("SwitchLeft").GetComponent<Switch>();
+		Steer(KeyCode.RightArrow, () => X > 439);
+		Assert.True(Until(() => Player.grounded, 5));
+		BossFirePlatform target = null;
+		Assert.True(Until(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<BossFirePlatform>(), p => p.IsTargeted)) != null, 20));
+		Steer(X < target.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow, () => Math.Abs(X - target.transform.position.x) < 1);
+		Assert.True(Until(() => Player.mHealth == 75, 5), "a burning platform hurts");
 		Beat(boss, Boss.Phases.five, null, () => {
-			Assert.True(Until(() => boss.mCurrentPhase == Boss.Phases.one, 5));
-			foreach (string name in new[] { "SwitchLeft", "SwitchRight" }) {
-				Switch s = GameObject.Find(name).GetComponent<Switch>();
-				Place(s.transform.position.x, 11);
-				Engine.RunFrames(2);
-				Assert.True(s.mPressed);
-			}
-			Place(440, 6);
+			Steer(X < 428 ? KeyCode.RightArrow : KeyCode.LeftArrow, () => Math.Abs(X - 428) < 1);
+			Assert.True(Until(() => !left.mPressed, 10) && Until(() => left.mPressed && Player.rb.velocity.y > 0, 8));
+			Steer(KeyCode.RightArrow, () => X > 451);
+		}, b => {
+			Steer(KeyCode.LeftArrow, () => X < 448);
+			Assert.True(Until(() => Player.grounded, 5));
+			Steer(KeyCode.LeftArrow, () => X < b.transform.position.x + 2);
+			Engine.Press(KeyCode.LeftControl);
+			Engine.RunFrames(3);
 		});
 	}
 
