@@ -38,7 +38,7 @@ public class BossTests
 		Player.rb.velocity = Vector2.zero;
 	}
 
-	static bool Until(Func<bool> done, float seconds)
+	internal static bool Until(Func<bool> done, float seconds)
 	{
 		for (int i = 0; i < seconds * 30 && !done(); i++) Engine.RunFrames(1);
 		return done();

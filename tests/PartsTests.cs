@@ -173,9 +173,7 @@ public class PartsTests
 	public void J20_TrampolineAndPlatforms_ElevatorStopsAtTheTop_LavaResetsOnDeath()
 	{
 		Character player = Play(2, 120, 2);
-		Engine.SetKey(KeyCode.RightArrow, true);
-		Engine.RunSeconds(2);
-		Engine.SetKey(KeyCode.RightArrow, false);
+		LevelTests.Walk(KeyCode.RightArrow, 2);
 		Assert.True(player.transform.position.x > 125f && player.grounded);
 		player.transform.position = new Vector3(135, 0.05f, 0);
 		Engine.Press(KeyCode.Space);
@@ -185,7 +183,7 @@ public class PartsTests
 		Engine.SetKey(KeyCode.RightArrow, true);
 		Engine.RunSeconds(0.15f);
 		Engine.Press(KeyCode.Space);
-		for (int i = 0; i < 30 && player.transform.position.x < 144.5f; i++) Engine.RunFrames(1);
+		BossTests.Until(() => player.transform.position.x >= 144.5f, 1);
 		Engine.SetKey(KeyCode.RightArrow, false);
 		Engine.RunSeconds(1.5f);
 		Assert.True(Find("BreakingPlatform") == null && Find("PlatformRubble"));
