@@ -52,10 +52,10 @@ public static class Program
 
 	static void Click(string name)
 	{
-		Button button = UnityEngine.Object.FindObjectsOfType<Button>()
-			.FirstOrDefault(b => b.gameObject.activeInHierarchy && (b.name == name || PathOf(b.transform).EndsWith("/" + name)));
-		if (button) {
-			if (!button.HostClick())
+		Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>()
+			.Where(b => b.gameObject.activeInHierarchy && (b.name == name || PathOf(b.transform).EndsWith("/" + name))).ToArray();
+		if (buttons.Length > 0) {
+			if (!buttons.Any(b => b.HostClick()))
 				Console.WriteLine("not clickable now: " + name);
 			return;
 		}

@@ -307,15 +307,15 @@ public static partial class Scenes
 		Transform tut = HudNode("CanvasTutorial", ui).transform;
 		tut.gameObject.AddComponent<CanvasGroup>();
 		Transform box = HudImage("TutorialBox", HudNode("Tutorial", tut, 960, 540).transform).transform;
-		box.parent.localScale = Vector3.zero;
 		Text tutText = HudText("Text", box);
 		HudButton("X", tutText.transform, 300, 150);
+		box.parent.localScale = Vector3.zero;
 
 		Transform keyCanvas = HudNode("CanvasKey", ui).transform;
 		Transform popUp = HudImage("KeyPopUp", keyCanvas, 960, 540).transform;
-		popUp.localScale = Vector3.zero;
 		HudImage("Image", popUp);
 		HudButton("X", popUp, 300, 200);
+		popUp.localScale = Vector3.zero;
 
 		GameObject controls = HudNode("CanvasUI_controlsTut", ui, 0, 0, false);
 		controls.AddComponent<CanvasGroup>();

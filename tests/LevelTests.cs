@@ -117,10 +117,12 @@ public class LevelTests
 		Inv.mGoldenKey.GetComponent<Button>().onClick.Invoke();
 		Assert.Same(Inv.mNewspaper.keySprites[1], Inv.mKeyPopUpImage.sprite);
 		Assert.Equal(0f, Time.timeScale);
+		Engine.RunSeconds(0.5f);
 		Assert.False(Inv.mTutorialX.GetComponent<Button>().HostClick());
-		Engine.Press(KeyCode.Escape);
-		Engine.RunFrames(1);
+		Assert.True(Inv.mKeyPopUpImage.transform.parent.FindChild("X").GetComponent<Button>().HostClick());
+		Engine.RunSeconds(0.5f);
 		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(Vector3.zero, Inv.mKeyPopUpImage.transform.parent.localScale);
 
 		Play(5);
 		Walk(KeyCode.LeftArrow, 0.8f);

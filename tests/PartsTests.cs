@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PartsTests
@@ -213,9 +214,17 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void J21_TutorialTriggerShowsItsTextOnce_EscapeCloses_MobileMarkersShowControls()
+	public void J21_TutorialTriggerShowsItsTextOnce_XOrEscapeCloses_MobileMarkersShowControls()
 	{
-		Character player = Play(1, 88);
+		Character player = Play(1, 45);
+		LevelTests.Walk(KeyCode.RightArrow, 1);
+		Assert.Equal(Language.Get("treasure1DoorTutorial"), InventoryManager.instance.mTutorialText.text);
+		Assert.True(InventoryManager.instance.mTutorialX.GetComponent<Button>().HostClick());
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(Vector3.zero, InventoryManager.instance.mTutorialBox.transform.localScale);
+
+		player = Play(1, 88);
 		Engine.SetKey(KeyCode.RightArrow, true);
 		Engine.RunSeconds(1);
 		Engine.SetKey(KeyCode.RightArrow, false);
