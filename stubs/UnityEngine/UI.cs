@@ -62,8 +62,8 @@ namespace UnityEngine.UI
 		public bool HostClick()
 		{
 			if (!this || !enabled || !gameObject.activeInHierarchy || !IsInteractable()) return false;
-			for (Transform t = transform; t != null; t = t.parent)
-				if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
+			Vector3 size = transform.lossyScale;
+			if (size.x == 0f || size.y == 0f) return false;
 			for (Transform t = transform; t != null; t = t.parent)
 			{
 				GraphicRaycaster r = t.GetComponent<GraphicRaycaster>();
