@@ -25,13 +25,9 @@ public class Platformer2DUserControl : MonoBehaviour
 		Input.multiTouchEnabled = true;
 	}
 	
-	private void FixedUpdate()
+	private void Update()
 	{
-		character.animator.SetBool("jump", false);
-		if (playerHasControl) {
-			if (Input.GetKeyDown (KeyCode.Space)) {
-				jump = true;
-			}
+		if (playerHasControl && Time.timeScale > 0) {
 			if (Input.GetKeyDown (KeyCode.RightControl) ||
 			   Input.GetKeyDown (KeyCode.LeftControl) ||
 			   Input.GetKeyDown (KeyCode.A)) {
@@ -39,6 +35,16 @@ public class Platformer2DUserControl : MonoBehaviour
 			}
 			if (Input.GetKeyDown (KeyCode.P)) {
 				GameManager.instance.mPauseGame (true);
+			}
+		}
+	}
+	
+	private void FixedUpdate()
+	{
+		character.animator.SetBool("jump", false);
+		if (playerHasControl) {
+			if (Input.GetKeyDown (KeyCode.Space)) {
+				jump = true;
 			}
 
 			if (CrossPlatformInputManager.GetButton("Jump") || Input.GetKey (KeyCode.Space)) {

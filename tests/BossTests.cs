@@ -48,7 +48,6 @@ public class BossTests
 	{
 		if (!Player.facingRight) Player.Flip();
 		Place(boss.transform.position.x - 1.6f, boss.transform.position.y - 0.1f);
-		Engine.RunFrames(1);
 		Engine.Press(KeyCode.LeftControl);
 		Engine.RunFrames(3);
 	}
@@ -118,11 +117,15 @@ public class BossTests
 		Assert.True(Until(() => (target = Array.Find(UnityEngine.Object.FindObjectsOfType<BossFirePlatform>(), p => p.IsTargeted)) != null, 20));
 		Steer(X < target.transform.position.x ? KeyCode.RightArrow : KeyCode.LeftArrow, () => Math.Abs(X - target.transform.position.x) < 1);
 		Assert.True(Until(() => Player.mHealth == 75, 5), "a burning platform hurts");
-		Beat(boss, Boss.Phases.five, null, () => {
+		Action round = () => {
 			Steer(X < 428 ? KeyCode.RightArrow : KeyCode.LeftArrow, () => Math.Abs(X - 428) < 1);
 			Assert.True(Until(() => !left.mPressed, 10) && Until(() => left.mPressed && Player.rb.velocity.y > 0, 8));
 			Steer(KeyCode.RightArrow, () => X > 451);
-		}, b => {
+		};
+		round();
+		Assert.True(Until(() => boss.mCurrentPhase == Boss.Phases.five, 20) && Until(() => boss.mCurrentPhase != Boss.Phases.five, 9), "unhit, he recovers from the stun");
+		Assert.True(Array.TrueForAll(boss.GetComponentInChildren<Hurt>().GetComponents<BoxCollider2D>(), c => c.enabled) && boss.mParticleSystem.gameObject.activeSelf);
+		Beat(boss, Boss.Phases.five, null, round, b => {
 			Steer(KeyCode.LeftArrow, () => X < 448);
 			Assert.True(Until(() => Player.grounded, 5));
 			Steer(KeyCode.LeftArrow, () => X < b.transform.position.x + 2);

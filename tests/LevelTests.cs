@@ -72,6 +72,15 @@ public class LevelTests
 		Assert.True(player.mWeapon.activeSelf);
 		Engine.RunSeconds(0.6f);
 		Assert.False(player.mWeapon.activeSelf);
+
+		// A frame with no physics step, as at a frame rate above the fixed rate: attack and pause still take.
+		Time.fixedDeltaTime = 1f;
+		Engine.Press(KeyCode.LeftControl);
+		Engine.RunFrames(1);
+		Assert.True(player.mWeapon.activeSelf);
+		Engine.Press(KeyCode.P);
+		Engine.RunFrames(1);
+		Assert.Equal(0f, Time.timeScale);
 	}
 
 	[Fact]
@@ -204,6 +213,7 @@ public class LevelTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(Gm.mMapCamera.GetComponent<Camera>().enabled);
 		Assert.Equal(1f, Gm.mUICG.alpha);
+		Assert.Equal(1f, Gm.mTutorialCG.alpha);
 
 		HudButton("CanvasUI/NonBossUI/ScoobySnack").onClick.Invoke();
 		Assert.Equal(0f, Gm.mUICG.alpha);

@@ -48,6 +48,12 @@ public class PartsTests
 		Engine.RunSeconds(2.5f);
 		Assert.False(ghost.activeSelf);
 		Assert.NotNull(Find("Poof"));
+
+		player = Play(2, 175);
+		Engine.RunFrames(1);
+		Transform eyes = Find("GhostEyes").transform;
+		Vector3 toPlayer = (player.transform.position + new Vector3(0, 1, 0) - eyes.position).normalized;
+		Assert.True(Vector3.Dot(eyes.rotation * Vector3.right, toPlayer) > 0.999f, "the ghost eyes look at the player");
 	}
 
 	[Fact]

@@ -16,12 +16,12 @@ public class LookAtTarget : MonoBehaviour {
 
         if( y > x)
         {
-            ang = Mathf.Sin(x/hyp) * Mathf.Rad2Deg;
+            ang = Mathf.Asin(x/hyp) * Mathf.Rad2Deg;
             ang = -ang + 270;
         }
         else
         {
-            ang = Mathf.Cos(y/hyp) * Mathf.Rad2Deg;
+            ang = Mathf.Acos(y/hyp) * Mathf.Rad2Deg;
             ang = -ang + 270;
         }
 

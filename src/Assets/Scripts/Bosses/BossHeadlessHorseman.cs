@@ -689,6 +689,11 @@ public class BossHeadlessHorseman : Boss {
 		{
 			Debug.Log(" >>>>>>> recover");
 			anim.SetTrigger("StunRecovered");
+			for (int wpIndex = 0; wpIndex < m_weaponColliders.Length; wpIndex++)
+			{
+				m_weaponColliders[wpIndex].enabled = true;
+			}
+			mParticleSystem.gameObject.SetActive (true);
 			m_DoorSwitchLeft.CloseDoor();
 			m_DoorSwitchRight.CloseDoor();
 			

@@ -345,6 +345,7 @@ public class GameManager : MonoBehaviour
 		mMapCamera.GetComponent<Camera>().enabled = false;
 		Camera2DFollow.instance.GetComponent<Camera>().enabled = true;
 		HideHud(mUICG);
+		HideHud(mTutorialCG);
 		HideHud(InventoryManager.instance.mTutorialAnim.GetComponent<CanvasGroup>());
 		mUICG.interactable = true;
 		Time.timeScale = 1;
