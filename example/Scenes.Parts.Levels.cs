@@ -254,7 +254,7 @@ public static partial class Scenes
 		e2.mResetAfterExit = true;
 		Elevator e3 = MakeElevator("Elevator3", 180, 12, root);
 		e3.mTime = 4;
-		e3.mDeactivateOnBottom = true;
+		e3.mDeactivateOnTop = true;
 		Elevator[] all = { e1, e2, e3 };
 		foreach (Elevator e in all) e.gameObject.SetActive(true);
 

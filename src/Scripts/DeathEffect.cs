@@ -124,7 +124,7 @@ public class DeathEffect : MonoBehaviour {
 	// Turns off and on the projector items
 	private void Flicker(){
 		mProjectorLight.gameObject.SetActive(!mProjectorLight.gameObject.activeSelf);
-		mProjectorGlow.gameObject.SetActive(!mProjectorLight.gameObject.activeSelf);
+		mProjectorGlow.gameObject.SetActive(mProjectorLight.gameObject.activeSelf);
 
 		if(mOriginaObject){
 			mOriginaObject.SetActive(mProjectorLight.gameObject.activeSelf);

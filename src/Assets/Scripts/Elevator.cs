@@ -130,7 +130,7 @@ public class Elevator : MonoBehaviour
                     mGoingRight = true;
                     mTimer = 0;
 
-                    if( mDeactivateOnTop )
+                    if( mDeactivateOnBottom )
                     {
                         enabled = false;
                     }
@@ -151,7 +151,7 @@ public class Elevator : MonoBehaviour
                     mGoingRight = false;
                     mTimer = 0;
 
-                    if( mDeactivateOnBottom )
+                    if( mDeactivateOnTop )
                     {
                         enabled = false;
                     }

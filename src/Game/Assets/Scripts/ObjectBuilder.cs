@@ -198,7 +198,7 @@ public class ObjectBuilder : MonoBehaviour
 	void OnTriggerEnter2D (Collider2D _other)
 	{
 		if (GameManager.instance && GameManager.instance.character) {
-			if ((_other.gameObject == GameManager.instance.character.gameObject && !mRequireKey) || (mRequireKey && !InventoryManager.instance.mTreasureKey2Collected)) {
+			if ((_other.gameObject == GameManager.instance.character.gameObject && !mRequireKey) || (_other.gameObject == GameManager.instance.character.gameObject && mRequireKey && !InventoryManager.instance.mTreasureKey2Collected)) {
 				if (!Application.isMobilePlatform) {
 					GameManager.instance.mScooby.GetComponent<Scooby> ().showHint (mUpArrow, true, 0.5f);
 				} else {

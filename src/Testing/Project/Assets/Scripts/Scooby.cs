@@ -91,6 +91,8 @@ public class Scooby : MonoBehaviour
 	{
 		Color color = Color.white;
 		color.a = _value;
+		mHintIcon.GetComponent<SpriteRenderer>().color = color;
+		mJoystickBackground.GetComponent<SpriteRenderer>().color = color;
 	}
 
 	void animateJoystick()
