@@ -167,7 +167,7 @@ public class Boss : MonoBehaviour
                 GameObject go;
                 if (mTotalSpawnedAxes % 2 == 1)
                 {
-                    go = Instantiate(mFlyingAxe, trans.position + new Vector3(4.5f * (mTotalSpawnedAxes - Mathf.Floor(mTotalSpawnedAxes / 2)) + -(mAxesToSpawn + mDifficulty) * 4.5f, 3, 0), transform.rotation) as GameObject;
+                    go = Instantiate(mFlyingAxe, trans.position + new Vector3(4.5f * (mTotalSpawnedAxes - Mathf.Floor(mTotalSpawnedAxes / 2)) - (mAxesToSpawn + mDifficulty) * 4.5f, 3, 0), transform.rotation) as GameObject;
                     if (PlayerPrefs.GetInt("Mute") == 1)
                     {
                         go.GetComponent<AudioSource>().enabled = false;
@@ -175,7 +175,7 @@ public class Boss : MonoBehaviour
                 }
                 else
                 {
-                    go = Instantiate(mFlyingAxe, trans.position + new Vector3(11.25f + -(mAxesToSpawn + mDifficulty) * 4.5f, 3, 0), transform.rotation) as GameObject;
+                    go = Instantiate(mFlyingAxe, trans.position + new Vector3(11.25f - (mAxesToSpawn + mDifficulty) * 4.5f, 3, 0), transform.rotation) as GameObject;
                     if (PlayerPrefs.GetInt("Mute") == 1)
                     {
                         go.GetComponent<AudioSource>().enabled = false;

@@ -106,12 +106,12 @@ public class BossHeadlessHorseman : Boss {
 		m_doorIsOpenLeft = false;
 		m_doorIsOpenRight = false;
 		
-		Vector3 loweredPos1 = m_LoweredPlatformLeft.transform.localPosition;
-		loweredPos1.y = LOCATION_Y_PLATFORMS_RAISED;
-		m_LoweredPlatformLeft.transform.localPosition = loweredPos1;
-		loweredPos1 = m_LoweredPlatformRight.transform.localPosition;
-		loweredPos1.y = LOCATION_Y_PLATFORMS_RAISED;
-		m_LoweredPlatformRight.transform.localPosition = loweredPos1;
+		Vector3 raisedPos = m_LoweredPlatformLeft.transform.localPosition;
+		raisedPos.y = LOCATION_Y_PLATFORMS_RAISED;
+		m_LoweredPlatformLeft.transform.localPosition = raisedPos;
+		raisedPos = m_LoweredPlatformRight.transform.localPosition;
+		raisedPos.y = LOCATION_Y_PLATFORMS_RAISED;
+		m_LoweredPlatformRight.transform.localPosition = raisedPos;
 		
 		m_timeSwitchResetsLeft = -1;
 		m_timeSwitchResetsRight = -1;
@@ -159,19 +159,19 @@ public class BossHeadlessHorseman : Boss {
 	        {
 			case Phases.one:
 				checkIfPlatformsNeedToBeExtinguished();
-				checkIfSwitchesNeedToSwichBack();
+				checkIfSwitchesNeedToSwitchBack();
 				updateBehavior_patrolForPlayer();
 				break;
 				
 			case Phases.two:
 				checkIfPlatformsNeedToBeExtinguished();
-				checkIfSwitchesNeedToSwichBack();
+				checkIfSwitchesNeedToSwitchBack();
 				break;
 			
 			case Phases.three:
 				updateBehavior_chargeAtPlayerOnGround();
 				checkIfPlatformsNeedToBeExtinguished();
-				checkIfSwitchesNeedToSwichBack();
+				checkIfSwitchesNeedToSwitchBack();
 				break;
 			case Phases.four:
 				updateBehavior_patrolUntilStunned();
@@ -201,7 +201,7 @@ public class BossHeadlessHorseman : Boss {
 		}
 	}
 	
-	private void checkIfSwitchesNeedToSwichBack ()
+	private void checkIfSwitchesNeedToSwitchBack ()
 	{
 		if (m_DoorSwitchLeft.mPressed)
 		{
@@ -581,8 +581,6 @@ public class BossHeadlessHorseman : Boss {
 	{
 		Debug.Log("BossHeadlessHorseman.ChargeAtPlayerOnGround()");
 		
-		float currentDist = -1;
-		float dist;
 		bool playerIsToTheLeft = GameManager.instance.character.transform.position.x < trans.position.x;
 		
 		if (!_chargeTowardsPlayer)
@@ -814,18 +812,18 @@ public class BossHeadlessHorseman : Boss {
 		
 		m_platformsHaveStartedLowering = true;
 		
-		Vector3 loweredPos1 = m_LoweredPlatformLeft.transform.localPosition;
-		loweredPos1.y = LOCATION_Y_PLATFORMS_LOWERED;
+		Vector3 loweredPos = m_LoweredPlatformLeft.transform.localPosition;
+		loweredPos.y = LOCATION_Y_PLATFORMS_LOWERED;
 		SoundManager.instance.PlayClipDelayed(.5f, m_soundPlatformFall);
-		iTween.MoveTo(m_LoweredPlatformLeft,iTween.Hash("position",loweredPos1,"islocal",true,"delay",0.5f,"time",1f,"easetype",iTween.EaseType.easeOutBounce));
+		iTween.MoveTo(m_LoweredPlatformLeft,iTween.Hash("position",loweredPos,"islocal",true,"delay",0.5f,"time",1f,"easetype",iTween.EaseType.easeOutBounce));
 		
-		loweredPos1 = m_LoweredPlatformRight.transform.localPosition;
-		loweredPos1.y = LOCATION_Y_PLATFORMS_LOWERED;
+		loweredPos = m_LoweredPlatformRight.transform.localPosition;
+		loweredPos.y = LOCATION_Y_PLATFORMS_LOWERED;
 		SoundManager.instance.PlayClipDelayed(.75f, m_soundPlatformFall);
-		iTween.MoveTo(m_LoweredPlatformRight,iTween.Hash("position",loweredPos1,"islocal",true,"delay",0.75f,"time",1f,"easetype",iTween.EaseType.easeOutBounce,"oncompletetarget",gameObject,"oncomplete","PlatformsFinshedLowering"));
+		iTween.MoveTo(m_LoweredPlatformRight,iTween.Hash("position",loweredPos,"islocal",true,"delay",0.75f,"time",1f,"easetype",iTween.EaseType.easeOutBounce,"oncompletetarget",gameObject,"oncomplete","PlatformsFinishedLowering"));
 	}
 	
-	private void PlatformsFinshedLowering ()
+	private void PlatformsFinishedLowering ()
 	{
 		m_platformsAreLowered = true;
 	}
@@ -835,13 +833,13 @@ public class BossHeadlessHorseman : Boss {
 		m_platformsAreLowered = false;
 		m_platformsHaveStartedLowering = false;
 		
-		Vector3 raisedPos1 = m_LoweredPlatformLeft.transform.localPosition;
-		raisedPos1.y = LOCATION_Y_PLATFORMS_RAISED;
-		iTween.MoveTo(m_LoweredPlatformLeft,iTween.Hash("position",raisedPos1,"islocal",true,"time",0.75f,"easetype",iTween.EaseType.easeInOutBack));
+		Vector3 raisedPos = m_LoweredPlatformLeft.transform.localPosition;
+		raisedPos.y = LOCATION_Y_PLATFORMS_RAISED;
+		iTween.MoveTo(m_LoweredPlatformLeft,iTween.Hash("position",raisedPos,"islocal",true,"time",0.75f,"easetype",iTween.EaseType.easeInOutBack));
 		
-		raisedPos1 = m_LoweredPlatformRight.transform.localPosition;
-		raisedPos1.y = LOCATION_Y_PLATFORMS_RAISED;
-		iTween.MoveTo(m_LoweredPlatformRight,iTween.Hash("position",raisedPos1,"islocal",true,"delay",0.25f,"time",0.75f,"easetype",iTween.EaseType.easeInOutBack));
+		raisedPos = m_LoweredPlatformRight.transform.localPosition;
+		raisedPos.y = LOCATION_Y_PLATFORMS_RAISED;
+		iTween.MoveTo(m_LoweredPlatformRight,iTween.Hash("position",raisedPos,"islocal",true,"delay",0.25f,"time",0.75f,"easetype",iTween.EaseType.easeInOutBack));
 	}
 	
 	void OnTriggerEnter2D(Collider2D _other)

@@ -57,8 +57,8 @@ public class DraculaBoss : Boss
 			mRb.isKinematic = false;
 			if( trans.position.x > GameManager.instance.character.transform.position.x )
 			{
-				anim.SetFloat( "Speed", 0.33f * (float)mAttacksDodged );
-				mRb.velocity = new Vector2( -mMaxMoveSpeed * 0.33f * (float)mAttacksDodged * mStationary, 0 );
+				anim.SetFloat( "Speed", 0.33f * mAttacksDodged );
+				mRb.velocity = new Vector2( -mMaxMoveSpeed * 0.33f * mAttacksDodged * mStationary, 0 );
 				if( !mAttacking )
 				{
 					trans.localScale = new Vector3( -1, 1, 1 );
@@ -66,8 +66,8 @@ public class DraculaBoss : Boss
 			}
 			else
 			{
-				anim.SetFloat( "Speed", 0.33f * (float)mAttacksDodged );
-				mRb.velocity = new Vector2( mMaxMoveSpeed * 0.33f * (float)mAttacksDodged * mStationary, 0 );
+				anim.SetFloat( "Speed", 0.33f * mAttacksDodged );
+				mRb.velocity = new Vector2( mMaxMoveSpeed * 0.33f * mAttacksDodged * mStationary, 0 );
 				if( !mAttacking )
 				{
 					trans.localScale = new Vector3( 1, 1, 1 );
@@ -88,13 +88,13 @@ public class DraculaBoss : Boss
 			if( trans.position.x > mPlatTrans.position.x )
 			{
 				anim.SetFloat( "Speed", 0.5f * mAttacksDodged );
-				mRb.velocity = new Vector2( -mMaxMoveSpeed * 0.5f * (float)mAttacksDodged * mStationary, 0 );
+				mRb.velocity = new Vector2( -mMaxMoveSpeed * 0.5f * mAttacksDodged * mStationary, 0 );
 				trans.localScale = new Vector3( -1, 1, 1 );
 			}
 			else
 			{
 				anim.SetFloat( "Speed", 0.5f * mAttacksDodged );
-				mRb.velocity = new Vector2( mMaxMoveSpeed * 0.5f * (float)mAttacksDodged * mStationary, 0 );
+				mRb.velocity = new Vector2( mMaxMoveSpeed * 0.5f * mAttacksDodged * mStationary, 0 );
 				trans.localScale = new Vector3( 1, 1, 1 );
 			}
 			
@@ -143,13 +143,13 @@ public class DraculaBoss : Boss
 			if( trans.position.x > mTarget.position.x )
 			{
 				anim.SetFloat( "Speed", 1 );
-				mRb.velocity = new Vector2( -mMaxMoveSpeed * 1 * mStationary, 0 );
+				mRb.velocity = new Vector2( -mMaxMoveSpeed * mStationary, 0 );
 				trans.localScale = new Vector3( -1, 1, 1 );
 			}
 			else
 			{
 				anim.SetFloat( "Speed", 1 );
-				mRb.velocity = new Vector2( mMaxMoveSpeed * 1 * mStationary, 0 );
+				mRb.velocity = new Vector2( mMaxMoveSpeed * mStationary, 0 );
 				trans.localScale = new Vector3( 1, 1, 1 );
 			}
 			
@@ -166,7 +166,7 @@ public class DraculaBoss : Boss
 			if( trans.position.x < mTarget.position.x )
 			{
 				anim.SetFloat( "Speed", 1 );
-				mRb.velocity = new Vector2( mMaxMoveSpeed * 1 * mStationary, 0 );
+				mRb.velocity = new Vector2( mMaxMoveSpeed * mStationary, 0 );
 				trans.localScale = new Vector3( 1, 1, 1 );
 				
 			}
@@ -182,9 +182,9 @@ public class DraculaBoss : Boss
 		}
 		else if( mCurrentPhase == Boss.Phases.six )
 		{
-			Vector3 diff = GameManager.instance.character.transform.position - base.transform.position;
+			Vector3 diff = GameManager.instance.character.transform.position - transform.position;
 			float angle = Mathf.Atan2( diff.y, diff.x ) * Mathf.Rad2Deg;
-			base.transform.rotation = Quaternion.AngleAxis( angle - 135, Vector3.forward );
+			transform.rotation = Quaternion.AngleAxis( angle - 135, Vector3.forward );
 			
 			mSpawnTimer -= Time.deltaTime;
 			if( mSpawnTimer < 0 )
@@ -214,7 +214,7 @@ public class DraculaBoss : Boss
 			for( int i = 0; i < mAxesToSpawn; i++ )
 			{
 				var bat = Instantiate (mBatPrefab, trans.position, trans.rotation) as GameObject;
-				bat.GetComponent<Rigidbody2D>().AddForce( (new Vector3( (float)i / ( mAxesToSpawn - 2 ) - 1, -(float)i/ ( mAxesToSpawn - 2 ) - 0.5f, 0 ) + trans.position - trans.position).normalized * 300 );
+				bat.GetComponent<Rigidbody2D>().AddForce( new Vector3( i / ( mAxesToSpawn - 2 ) - 1, -i/ ( mAxesToSpawn - 2 ) - 0.5f, 0 ).normalized * 300 );
                 SoundManager.instance.PlayClip(m_soundLaunchBat);
             }
 
@@ -226,7 +226,7 @@ public class DraculaBoss : Boss
 			for( int i = 0; i < mAxesToSpawn; i++ )
 			{
 				var bat = Instantiate (mBatPrefab, trans.position, trans.rotation) as GameObject;
-				bat.GetComponent<Rigidbody2D>().AddForce( (new Vector3( (float)-i / ( mAxesToSpawn - 2 ) + 1, -(float)i/ ( mAxesToSpawn - 2 ) - 0.5f, 0 ) + trans.position - trans.position).normalized * 300 );
+				bat.GetComponent<Rigidbody2D>().AddForce( new Vector3( -i / ( mAxesToSpawn - 2 ) + 1, -i/ ( mAxesToSpawn - 2 ) - 0.5f, 0 ).normalized * 300 );
                 SoundManager.instance.PlayClip(m_soundLaunchBat);
             }		
 			
@@ -321,7 +321,7 @@ public class DraculaBoss : Boss
         iTween.ShakePosition( Camera2DFollow.instance.gameObject, iTween.Hash( "amount", new Vector3( 0.1f, 0.1f, 0 ), "time", 2.0f ) );
         GameObject dust = (GameObject)Instantiate( mShockwaveParticle, trans.position + new Vector3( -4, 0, 0 ), trans.rotation );
        dust.GetComponent<Rigidbody2D>().AddForce (new Vector3(-1, 0, 0) * (4 + mDifficulty) * 100);
-		GameObject water = (GameObject)Instantiate( mWaterGroundImpact, trans.position + new Vector3( -4, -1, 0 ), trans.rotation );
+		Instantiate( mWaterGroundImpact, trans.position + new Vector3( -4, -1, 0 ), trans.rotation );
 		
 		for( int i = -1; i < mDifficulty * 2; i++ )
 		{
@@ -363,9 +363,9 @@ public class DraculaBoss : Boss
 
     public override void BossReset()
     {
-        GameObject bag = (GameObject)Instantiate( CheckPointManager.instance.mBossDrac, mInitPos, trans.rotation );
-        CheckPointManager.instance.mBoss = bag.GetComponent<Boss>();
-        GameManager.instance.mBoss = bag;
+        GameObject boss = (GameObject)Instantiate( CheckPointManager.instance.mBossDrac, mInitPos, trans.rotation );
+        CheckPointManager.instance.mBoss = boss.GetComponent<Boss>();
+        GameManager.instance.mBoss = boss;
         for( int i = 0; i < mAxes.Count; i++ )
         {
             Destroy( mAxes[i].gameObject );
@@ -377,7 +377,7 @@ public class DraculaBoss : Boss
         {
             Destroy( CheckPointManager.instance.mBossTrigger.mChildren[i] );
         }
-        CheckPointManager.instance.mBossTrigger = bag.transform.FindChild( "BossTrigger" ).GetComponent<BossTrigger>();
+        CheckPointManager.instance.mBossTrigger = boss.transform.FindChild( "BossTrigger" ).GetComponent<BossTrigger>();
         Destroy( this.gameObject );
     }
 }

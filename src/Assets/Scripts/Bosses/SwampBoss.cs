@@ -146,7 +146,7 @@ public class SwampBoss : Boss {
         iTween.ShakePosition(Camera2DFollow.instance.gameObject, iTween.Hash("amount", new Vector3(.1f, .1f, 0), "time", 2f));
         GameObject shockwave = Instantiate(mShockwaveParticle, trans.position + new Vector3(-4, 0, 0), trans.rotation) as GameObject;
         shockwave.GetComponent<Rigidbody2D>().AddForce(new Vector3(-1, 0, 0) * (4+mDifficulty) * 100);
-        GameObject waterImpact = Instantiate(mWaterGroundImpact, trans.position + new Vector3(-4, -1, 0), trans.rotation) as GameObject;
+        Instantiate(mWaterGroundImpact, trans.position + new Vector3(-4, -1, 0), trans.rotation);
         for (int i = -1; i < mDifficulty*2; i++){
             Invoke("spawnWaterPillar", 2.5f + i/2f);
         }
