@@ -74,7 +74,7 @@ public class CheckPointManager : MonoBehaviour {
 	
 	// turns on the collectibles that havent been collected & if the level is starting it loads inventory items into the game/loads them onto the hud
 	// then it just checks if the item has been collected since the last checkpoint resets them
-	public void TurnOnCollectibles (bool mLevelStart) {
+	public void TurnOnCollectibles (bool _levelStart) {
 		
 		for (int i = 0; i < mCollectibles.Count; i++) {
 			// loads especial item sprites onto the inventory bar & makes instances of them for the catpets to carry around
@@ -89,12 +89,12 @@ public class CheckPointManager : MonoBehaviour {
 			if(PlayerPrefs.GetInt(Application.loadedLevelName + mCollectibles[i].name ) == 1){
 				
 				//adds the collectible to the inventory UI in game if they have been picked up
-				if (mLevelStart) {
+				if (_levelStart) {
 					if (mCollectibles[i].type == Collectible.CollectibleType.GoldenScoobySnack) {
-						InventoryManager.instance.mGoldenScoobyStacksCollected += 1;
+						InventoryManager.instance.mGoldenScoobySnacksCollected += 1;
 					}
 					else if (mCollectibles[i].type == Collectible.CollectibleType.ScoobySnack) {
-						InventoryManager.instance.mScoobyStacksCollected += 1;
+						InventoryManager.instance.mScoobySnacksCollected += 1;
 					}
 					else if (mCollectibles[i].type == Collectible.CollectibleType.BossKey) {
 						InventoryManager.instance.mBossKeyCollected = true;
@@ -118,10 +118,10 @@ public class CheckPointManager : MonoBehaviour {
 				
 				//if it was picked up since the last checkpoint then it removes it from the count in the HUD
 				if (mCollectibles[i].type == Collectible.CollectibleType.GoldenScoobySnack) {
-					InventoryManager.instance.mGoldenScoobyStacksCollected -= 1;
+					InventoryManager.instance.mGoldenScoobySnacksCollected -= 1;
 				}
 				else if (mCollectibles[i].type == Collectible.CollectibleType.ScoobySnack) {
-					InventoryManager.instance.mScoobyStacksCollected -= 1;
+					InventoryManager.instance.mScoobySnacksCollected -= 1;
 				}
 				else if (mCollectibles[i].type == Collectible.CollectibleType.BossKey) {
 					InventoryManager.instance.mBossKeyCollected = false;

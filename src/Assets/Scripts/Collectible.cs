@@ -8,7 +8,7 @@ public class Collectible : MonoBehaviour {
 	// bobbing
 	public float mBobAmount;
 	private float mInitHeight;
-	private Vector3 mBobDirection;
+	private Vector3 mBobPosition;
 	
 	// scaling
 	public Vector3 mScale;
@@ -33,9 +33,9 @@ public class Collectible : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// apply the y positions
-		mBobDirection.x = transform.position.x;
+		mBobPosition.x = transform.position.x;
 		mInitHeight = transform.position.y;
-		mBobDirection.z = transform.position.z;
+		mBobPosition.z = transform.position.z;
 
 		// cache the transform
 		mTrans = GetComponent<Transform>();
@@ -88,9 +88,9 @@ public class Collectible : MonoBehaviour {
 		//this is the ccollectibles spinning & bobbing
 		mTrans.Rotate(mRotateAmount);
 		
-		mBobDirection.y = mInitHeight + mBobAmount * Mathf.Sin ( Time.realtimeSinceStartup * 5);
+		mBobPosition.y = mInitHeight + mBobAmount * Mathf.Sin ( Time.realtimeSinceStartup * 5);
 		
-		mTrans.position = mBobDirection;
+		mTrans.position = mBobPosition;
 		
 	}
 

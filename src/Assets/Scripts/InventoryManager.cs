@@ -3,10 +3,10 @@ using UnityEngine.UI;
 
 public class InventoryManager : MonoBehaviour {
 	public static InventoryManager instance;
-	public int mScoobyStacksCollected;									//track of how many scooby snacks collected
-	public int mGoldenScoobyStacksCollected;							//track of how many golden scooby snacks collected
-	public bool mAllScoobyStacksCollected;								//bool to track if all scooby snacks are collected
-	public bool mAllGoldenScoobyStacksCollected;						//bool to track if all golden scooby snacks are collected
+	public int mScoobySnacksCollected;									//track of how many scooby snacks collected
+	public int mGoldenScoobySnacksCollected;							//track of how many golden scooby snacks collected
+	public bool mAllScoobySnacksCollected;								//bool to track if all scooby snacks are collected
+	public bool mAllGoldenScoobySnacksCollected;						//bool to track if all golden scooby snacks are collected
 	public bool mBossKeyCollected;										//bool to track if boss key collected
 	public bool mDraculaKeyPartCollected;								//bool to track if level5(dracula) key part is collected
 	public bool mTreasureKey1Collected;									//bool to track if treasure key1 is collected
@@ -280,8 +280,8 @@ public class InventoryManager : MonoBehaviour {
 	//-- reset the UI, this is called when the player dies.
 	public void ResetUI()
 	{
-		mScoobySnacksLabel.text = mScoobyStacksCollected.ToString();
-		mGoldenScoobySnacksLabel.text = mGoldenScoobyStacksCollected.ToString();
+		mScoobySnacksLabel.text = mScoobySnacksCollected.ToString();
+		mGoldenScoobySnacksLabel.text = mGoldenScoobySnacksCollected.ToString();
 		mHealthFill.fillAmount = 1;
 		mHealthFill.color = mGreen;
 		
@@ -661,15 +661,15 @@ public class InventoryManager : MonoBehaviour {
 	//-- increment the stack, display the new one, and remove the knocked off one. this function is used in iTween.
 	void addSnack(GameObject _snack)
 	{
-		mScoobyStacksCollected++;
-		mScoobySnacksLabel.text = mScoobyStacksCollected.ToString();
+		mScoobySnacksCollected++;
+		mScoobySnacksLabel.text = mScoobySnacksCollected.ToString();
 		_snack.SetActive(false);
 	}
 	
 	void addGoldenSnack(GameObject _snack)
 	{
-		mGoldenScoobyStacksCollected++;
-		mGoldenScoobySnacksLabel.text = mGoldenScoobyStacksCollected.ToString();
+		mGoldenScoobySnacksCollected++;
+		mGoldenScoobySnacksLabel.text = mGoldenScoobySnacksCollected.ToString();
 		_snack.SetActive(false);
 	}
 	

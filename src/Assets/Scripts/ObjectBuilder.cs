@@ -66,7 +66,6 @@ public class ObjectBuilder : MonoBehaviour
 	{
 		if (mBuild) {
 			aggTime += Time.fixedDeltaTime;
-			float change = (finalPositions [mIndex].y - initPositions [mIndex].y) * 1.25f;
 				
 			if (mShouldScale) {
 

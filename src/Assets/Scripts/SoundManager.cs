@@ -78,7 +78,6 @@ public class SoundManager : MonoBehaviour
 		instance = this;
 
 		mSource = GameManager.instance.GetComponent<AudioSource>();
-		AudioListener[] listener = FindObjectsOfType(typeof(AudioListener)) as AudioListener[];
 
 		sourceSFX = GetComponent<AudioSource>();
 

@@ -100,8 +100,7 @@ public class GameManager : MonoBehaviour
 
         if(!mUI && UIPrefab != null)
         {
-            GameObject myUI = Instantiate(UIPrefab, new Vector3(0, 0, 15), transform.rotation) as GameObject;
-            mUI = myUI;
+            mUI = Instantiate(UIPrefab, new Vector3(0, 0, 15), transform.rotation) as GameObject;
         }
     }
 
@@ -222,7 +221,7 @@ public class GameManager : MonoBehaviour
 			AudioListener.volume = 0;
 			PlayerPrefs.SetInt("Mute",1);
 			mMuteButton.GetComponent<Image>().sprite = mAudioOff;
-			AudioSource[] audioSources = GameObject.FindObjectsOfType<AudioSource>() as AudioSource[];
+			AudioSource[] audioSources = GameObject.FindObjectsOfType<AudioSource>();
 			for (int i = 0; i < audioSources.Length; i++)
             {
 				audioSources[i].enabled = false;
@@ -238,7 +237,7 @@ public class GameManager : MonoBehaviour
 		}
         else
         {
-            AudioSource[] audioSources = GameObject.FindObjectsOfType<AudioSource>() as AudioSource[];
+            AudioSource[] audioSources = GameObject.FindObjectsOfType<AudioSource>();
             for (int i = 0; i < audioSources.Length; i++)
             {
                 audioSources[i].enabled = true;
@@ -377,7 +376,7 @@ public class GameManager : MonoBehaviour
 	private void spawnPlayer()
     {
 		GameObject myPlayer;
-		if((int)mCurrentCharacter == 0)
+		if(mCurrentCharacter == Char.Shaggy)
         {
 			myPlayer = mShaggyPrefab;
 		}
@@ -400,13 +399,13 @@ public class GameManager : MonoBehaviour
 
 		if(player.transform.childCount == 0)
         {
-			GameObject newCharatcer = Instantiate(myPlayer, Vector3.zero, transform.rotation) as GameObject;
-			newCharatcer.transform.parent = player.transform;
-			newCharatcer.transform.localPosition = Vector3.zero;
+			GameObject newCharacter = Instantiate(myPlayer, Vector3.zero, transform.rotation) as GameObject;
+			newCharacter.transform.parent = player.transform;
+			newCharacter.transform.localPosition = Vector3.zero;
 
-			newCharatcer.name = newCharatcer.name.Substring(0, newCharatcer.name.Length - 7); 
+			newCharacter.name = newCharacter.name.Substring(0, newCharacter.name.Length - 7); 
 
-			character = newCharatcer.GetComponent<Character>();
+			character = newCharacter.GetComponent<Character>();
 			character.GetComponent<SkeletonRenderer>().Reset();
 		}
         else
@@ -456,7 +455,7 @@ public class GameManager : MonoBehaviour
         // Open the curtains again
 		iTween.ValueTo(this.gameObject, iTween.Hash("from", 0, "to", 100, "delay", 1, "time", 2f, "easetype", iTween.EaseType.easeInQuad, "onupdatetarget", this.gameObject, "onupdate", "closeCurtains", "oncomplete", "givePlayerControl", "oncompletetarget", this.gameObject));
 
-		foreach(Elevator elevator in FindObjectsOfType<Elevator>() as Elevator[])
+		foreach(Elevator elevator in FindObjectsOfType<Elevator>())
         {
 			if(elevator.GetComponent<BoxCollider2D>())
             {
