@@ -5,7 +5,7 @@ public class DeathEffect : MonoBehaviour {
 	// this is the general way you kill things
 	[Header("Common")]
 	public EffectType mEffectType;
-	private GameObject mOriginaObject;
+	private GameObject mOriginalObject;
 	
 	// Projector Setting 
 	[Header("Projector")]
@@ -36,7 +36,7 @@ public class DeathEffect : MonoBehaviour {
 		// I'm sure there is a way to do this as a child
 		// but i've yet to try it :)
 		if(mProjectorLight){
-			Vector2 diff =  (Vector2)(mProjectorToFollow.position - transform.position);
+			Vector2 diff =  mProjectorToFollow.position - transform.position;
 			float angle = Vector2.Angle(Vector2.up, diff);
 
 			// Check if in left side of screen
@@ -63,13 +63,13 @@ public class DeathEffect : MonoBehaviour {
 					mFlickering = false;
 					mProjectorLight.gameObject.SetActive(false);
 					mProjectorGlow.gameObject.SetActive(false);
-					mProjectorPoof.transform.position = mOriginaObject.transform.position;
+					mProjectorPoof.transform.position = mOriginalObject.transform.position;
 					if(PlayerPrefs.GetInt("Mute") == 1 && mProjectorPoof.GetComponent<AudioSource>()){
 						mProjectorPoof.GetComponent<AudioSource>().enabled = false;
 					}
 					mProjectorPoof.SetActive(true);
-					if(mOriginaObject){
-						mOriginaObject.SetActive(false);
+					if(mOriginalObject){
+						mOriginalObject.SetActive(false);
 					}
 				}
 			}
@@ -86,12 +86,12 @@ public class DeathEffect : MonoBehaviour {
 	
 	// This enables and disables objects
 	public void KillEffect(GameObject enemy){
-		mOriginaObject = enemy;
-		Movement mov = mOriginaObject.GetComponent<Movement>();
+		mOriginalObject = enemy;
+		Movement mov = mOriginalObject.GetComponent<Movement>();
 		
 		// This disables the enemy collider
-		if(mOriginaObject.GetComponent<Collider2D>()){
-			mOriginaObject.GetComponent<Collider2D>().enabled = false;
+		if(mOriginalObject.GetComponent<Collider2D>()){
+			mOriginalObject.GetComponent<Collider2D>().enabled = false;
 		}
 		
 		// This disables the enemy weapon collider and movement
@@ -99,12 +99,12 @@ public class DeathEffect : MonoBehaviour {
 			if(mov.mWeaponCollider){
 				mov.mWeaponCollider.enabled = false;
 			}
-			mOriginaObject.GetComponent<Movement>().enabled = false;
+			mOriginalObject.GetComponent<Movement>().enabled = false;
 		}
 		
 		// This sets the enemy to kinematic, no more collisions
-		if(mOriginaObject.GetComponent<Rigidbody2D>()){
-			mOriginaObject.GetComponent<Rigidbody2D>().isKinematic = true;
+		if(mOriginalObject.GetComponent<Rigidbody2D>()){
+			mOriginalObject.GetComponent<Rigidbody2D>().isKinematic = true;
 		}
 		
 		// This is for the projectors
@@ -115,7 +115,7 @@ public class DeathEffect : MonoBehaviour {
 		
 		// This is for the robot catpet
 		if(mEffectType == EffectType.Robot){
-			mOriginaObject.GetComponent<Animator>().SetTrigger("Idle");
+			mOriginalObject.GetComponent<Animator>().SetTrigger("Idle");
 			this.gameObject.SetActive(true);
 		}
 		
@@ -126,8 +126,8 @@ public class DeathEffect : MonoBehaviour {
 		mProjectorLight.gameObject.SetActive(!mProjectorLight.gameObject.activeSelf);
 		mProjectorGlow.gameObject.SetActive(mProjectorLight.gameObject.activeSelf);
 
-		if(mOriginaObject){
-			mOriginaObject.SetActive(mProjectorLight.gameObject.activeSelf);
+		if(mOriginalObject){
+			mOriginalObject.SetActive(mProjectorLight.gameObject.activeSelf);
 		}
 	}
 

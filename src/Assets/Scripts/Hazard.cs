@@ -22,7 +22,7 @@ public class Hazard : MonoBehaviour {
 	void Start () {
 		Transform gravCollider = transform.FindChild ("GravityCollider");
 		if (gravCollider) {
-			transform.FindChild ("GravityCollider").transform.localPosition = new Vector3 (0f, mColliderHeight, 0f);
+			gravCollider.localPosition = new Vector3 (0f, mColliderHeight, 0f);
 		}
 	}
 	void FindDeathEffect () {

@@ -96,7 +96,7 @@ public class LockedDoor : MonoBehaviour {
         }
     }
 
-    void animateDoor(GameObject mGO = null)
+    void animateDoor(GameObject _keyIcon = null)
     {
         if (ps)
         {
@@ -114,9 +114,9 @@ public class LockedDoor : MonoBehaviour {
                 SoundManager.instance.PlayClipDelayed(2f, SoundManager.instance.m_WaterDrip);
             }
         }
-        else if (mGO)
+        else if (_keyIcon)
         {
-            mGO.SetActive(false);
+            _keyIcon.SetActive(false);
         }
 
         if (GetComponent<Animator>())
@@ -129,7 +129,7 @@ public class LockedDoor : MonoBehaviour {
         {
             mGameObjectToTurnOn.SetActive(true);
             if (mTweenGameObject)
-                iTween.ScaleTo(mGameObjectToTurnOn, iTween.Hash("scale", new Vector3(3, 3, 3), "time", 1f, "delay", 2, "easetype", iTween.EaseType.easeOutElastic, "onstart", "turnOffObj", "onstarttarget", gameObject, "onstartparams", mGO));
+                iTween.ScaleTo(mGameObjectToTurnOn, iTween.Hash("scale", new Vector3(3, 3, 3), "time", 1f, "delay", 2, "easetype", iTween.EaseType.easeOutElastic, "onstart", "turnOffObj", "onstarttarget", gameObject, "onstartparams", _keyIcon));
         }
 
         //stop the door from being colided with since it is now open
@@ -139,9 +139,9 @@ public class LockedDoor : MonoBehaviour {
         }
     }
 
-    void turnOffObj(GameObject mGO)
+    void turnOffObj(GameObject _keyIcon)
     {
-        mGO.SetActive(false);
+        _keyIcon.SetActive(false);
 
         ps.Stop();
         if (transform.FindChild("FX_drip"))

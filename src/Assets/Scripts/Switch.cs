@@ -35,10 +35,10 @@ public class Switch : MonoBehaviour {
         GetComponent<BoxCollider2D>().enabled = true;
     }
 
-    public void RotatePlatform(){
+    public void MovePlatform(){
         mPressed = true;
         mAnim.SetTrigger("Flip");
-        rotateTarget();
+        moveTarget();
         GetComponent<BoxCollider2D>().enabled = false;
     }
 
@@ -51,7 +51,7 @@ public class Switch : MonoBehaviour {
         }
     }
 
-    void rotateTarget(){
+    void moveTarget(){
         iTween.MoveTo(mTarget, iTween.Hash("position", mTarget.transform.position + new Vector3(9f, 0, 0), "time", 0.5f, "easetype", iTween.EaseType.linear, "ignoretimescale", true));
     }
 

@@ -301,7 +301,7 @@ public class Character : MonoBehaviour
             rb.velocity = Vector2.zero;
 
             if(_other)
-                rb.AddForce((Vector2)(Vector3.Normalize(transform.position - _other.transform.position) * 500));
+                rb.AddForce(Vector3.Normalize(transform.position - _other.transform.position) * 500);
 
             anim.SetTrigger("hurt");
             InventoryManager.instance.mHealthPortrait.sprite = mHealthSprites[(int)((mHealth / -25.0f) + 4)];
@@ -439,7 +439,7 @@ public class Character : MonoBehaviour
         else if(_other.GetComponent<Switch>() && _other.GetComponent<Switch>().mPressed == false && _other.GetComponent<Switch>().mTarget)
         {
             SoundManager.instance.PlayClip(SoundManager.instance.m_SwitchOpen);
-            _other.GetComponent<Switch>().RotatePlatform();
+            _other.GetComponent<Switch>().MovePlatform();
         }
         else if(_other.GetComponent<BossTrigger>())
         {
