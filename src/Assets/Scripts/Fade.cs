@@ -88,7 +88,7 @@ public class Fade : MonoBehaviour
 				
 				yield return null;
 				
-				t += Time.deltaTime / 1f;
+				t += Time.deltaTime;
 			}
 		}
 		
@@ -113,11 +113,10 @@ public class Fade : MonoBehaviour
 			
 			yield return null;
 			
-			t += Time.deltaTime / 1f;
+			t += Time.deltaTime;
 		}
 		
-		Color newColor3 = new Color(0f, 0f, 0f, 0f);
-		mFadeImage.color = newColor3;
+		mFadeImage.color = new Color(0f, 0f, 0f, 0f);
 	}
 
 
@@ -138,7 +137,7 @@ public class Fade : MonoBehaviour
 			
 			yield return null;
 			
-			t += Time.deltaTime / 1f;
+			t += Time.deltaTime;
 		}
 	}
 
@@ -159,7 +158,7 @@ public class Fade : MonoBehaviour
 			
 			yield return null;
 			
-			t += Time.deltaTime / 1f;
+			t += Time.deltaTime;
 		}
 	}
 }

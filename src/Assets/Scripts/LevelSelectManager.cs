@@ -167,25 +167,25 @@ public class LevelSelectManager : MonoBehaviour
 
     void Awake()
     {
-        mSource = GetComponent<AudioSource>() as AudioSource;
+        mSource = GetComponent<AudioSource>();
         mGoldenScoobySnacksLabel.text = "0";
         mScoobySnacksLabel.text = "0";
 
         instance = this;
 
-        mShaggyAnim = mShaggy.GetComponent<Animator>() as Animator;
-        mFredAnim = mFred.GetComponent<Animator>() as Animator;
-        mVelmaAnim = mVelma.GetComponent<Animator>() as Animator;
-        mDaphneAnim = mDaphne.GetComponent<Animator>() as Animator;
-        mScoobyAnim = mScooby.GetComponent<Animator>() as Animator;
+        mShaggyAnim = mShaggy.GetComponent<Animator>();
+        mFredAnim = mFred.GetComponent<Animator>();
+        mVelmaAnim = mVelma.GetComponent<Animator>();
+        mDaphneAnim = mDaphne.GetComponent<Animator>();
+        mScoobyAnim = mScooby.GetComponent<Animator>();
 
-        mShaggyRb = mShaggy.GetComponent<Rigidbody2D>() as Rigidbody2D;
-        mFredRb = mFred.GetComponent<Rigidbody2D>() as Rigidbody2D;
-        mVelmaRb = mVelma.GetComponent<Rigidbody2D>() as Rigidbody2D;
-        mDaphneRb = mDaphne.GetComponent<Rigidbody2D>() as Rigidbody2D;
-        mScoobyRb = mScooby.GetComponent<Rigidbody2D>() as Rigidbody2D;
+        mShaggyRb = mShaggy.GetComponent<Rigidbody2D>();
+        mFredRb = mFred.GetComponent<Rigidbody2D>();
+        mVelmaRb = mVelma.GetComponent<Rigidbody2D>();
+        mDaphneRb = mDaphne.GetComponent<Rigidbody2D>();
+        mScoobyRb = mScooby.GetComponent<Rigidbody2D>();
 
-        mapCG = GetComponent<CanvasGroup>() as CanvasGroup;
+        mapCG = GetComponent<CanvasGroup>();
 
         mInitKeyPos = mKeys[0].transform.localPosition;
 
@@ -1154,8 +1154,8 @@ public class LevelSelectManager : MonoBehaviour
 
             mScoobyTarget = mShaggy.transform;
 
-            mScoobyTargetAnim = mShaggy.GetComponent<Animator>() as Animator;
-            mScoobyTargetRb = mShaggy.GetComponent<Rigidbody2D>() as Rigidbody2D;
+            mScoobyTargetAnim = mShaggy.GetComponent<Animator>();
+            mScoobyTargetRb = mShaggy.GetComponent<Rigidbody2D>();
 
             mScoobyTargetAnim.SetTrigger("IntroJump");
             mScoobyTargetRb.AddForce(new Vector3(0, 100, 0) * 7f);
@@ -1169,8 +1169,8 @@ public class LevelSelectManager : MonoBehaviour
 
             mScoobyTarget = mFred.transform;
 
-            mScoobyTargetAnim = mFred.GetComponent<Animator>() as Animator;
-            mScoobyTargetRb = mFred.GetComponent<Rigidbody2D>() as Rigidbody2D;
+            mScoobyTargetAnim = mFred.GetComponent<Animator>();
+            mScoobyTargetRb = mFred.GetComponent<Rigidbody2D>();
 
             mScoobyTargetAnim.SetTrigger("IntroJump");
             mScoobyTargetRb.AddForce(new Vector3(0, 100, 0) * 7f);
@@ -1184,8 +1184,8 @@ public class LevelSelectManager : MonoBehaviour
 
             mScoobyTarget = mVelma.transform;
 
-            mScoobyTargetAnim = mVelma.GetComponent<Animator>() as Animator;
-            mScoobyTargetRb = mVelma.GetComponent<Rigidbody2D>() as Rigidbody2D;
+            mScoobyTargetAnim = mVelma.GetComponent<Animator>();
+            mScoobyTargetRb = mVelma.GetComponent<Rigidbody2D>();
 
             mScoobyTargetAnim.SetTrigger("IntroJump");
             mScoobyTargetRb.AddForce(new Vector3(0, 100, 0) * 7f);
@@ -1199,8 +1199,8 @@ public class LevelSelectManager : MonoBehaviour
 
             mScoobyTarget = mDaphne.transform;
 
-            mScoobyTargetAnim = mDaphne.GetComponent<Animator>() as Animator;
-            mScoobyTargetRb = mDaphne.GetComponent<Rigidbody2D>() as Rigidbody2D;
+            mScoobyTargetAnim = mDaphne.GetComponent<Animator>();
+            mScoobyTargetRb = mDaphne.GetComponent<Rigidbody2D>();
 
             mScoobyTargetAnim.SetTrigger("IntroJump");
             mScoobyTargetRb.AddForce(new Vector3(0, 100, 0) * 7f);

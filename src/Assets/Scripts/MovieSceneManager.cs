@@ -59,7 +59,7 @@ public class MovieSceneManager : MonoBehaviour {
         Debug.Log("Video to be played: " + url);
 
         mVideoTextureCubeGO.GetComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Texture"));
-        mVideoTextureCubeGO.GetComponent<MeshRenderer>().material.mainTexture = (Texture2D)mWebGLTexture;
+        mVideoTextureCubeGO.GetComponent<MeshRenderer>().material.mainTexture = mWebGLTexture;
     }
 
     void LoadMap()
