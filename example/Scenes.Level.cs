@@ -114,7 +114,7 @@ public static partial class Scenes
 		return a;
 	}
 
-	static void LvSet(object o, string field, object value)
+	static void SetField(object o, string field, object value)
 	{
 		o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 	}
@@ -142,9 +142,9 @@ public static partial class Scenes
 		rb.gravityScale = 3;
 		go.AddComponent<PolygonCollider2D>().points = new Vector2[] { new Vector2(-0.4f, 0), new Vector2(0.4f, 0), new Vector2(0.4f, 2), new Vector2(-0.4f, 2) };
 		Character c = go.AddComponent<Character>();
-		LvSet(c, "whatIsGround", (LayerMask)(1 << GroundLayer));
-		LvSet(c, "jumpForce", 700f);
-		LvSet(c, "airControl", true);
+		SetField(c, "whatIsGround", (LayerMask)(1 << GroundLayer));
+		SetField(c, "jumpForce", 700f);
+		SetField(c, "airControl", true);
 		c.mWeapon = weapon;
 		c.mRightHandTrans = hand.transform;
 		for (int i = 0; i < 5; i++) c.mHealthSprites.Add(new Sprite(name + "_health" + i));

@@ -177,7 +177,7 @@ public class BossTests
 	{
 		Load(1);
 		Boss boss = Enter(405);
-		Transform room = Camera2DFollow.instance.target;
+		Transform bossCamera = Camera2DFollow.instance.target;
 		Assert.True(Until(() => boss.mCurrentPhase == Boss.Phases.three, 40));
 		Hit(boss);
 		Assert.Equal(65, boss.mHealth);
@@ -190,7 +190,7 @@ public class BossTests
 		Assert.Equal(Boss.Phases.sleep, reset.mCurrentPhase);
 		Assert.Equal(100, reset.mHealth);
 		Assert.Equal(new Vector3(455, 0.1f, 0), reset.transform.position);
-		Assert.True(room == null);
+		Assert.True(bossCamera == null);
 		Assert.Equal(100, Player.mHealth);
 		Invincible(true);
 		Enter(405);

@@ -230,7 +230,7 @@ public class LevelTests
 	[Fact]
 	public void J23_Sound_RandomClipDelayedClipsLoopingClipMusicCrossFade()
 	{
-		Character player = Play();
+		Play();
 		Engine.Press(KeyCode.Space);
 		Engine.RunFrames(2);
 		Assert.Contains(Sound.m_Jump[0], Sound.sourceSFX.played);
@@ -311,7 +311,7 @@ public class LevelTests
 	[Fact]
 	public void Rule_Mute_SavedStateSilencesEverySource_ToggleRestores()
 	{
-		Character player = Play(1, GameShell.Char.Shaggy, "Mute");
+		Play(1, GameShell.Char.Shaggy, "Mute");
 		Engine.RunFrames(1);
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.All(Object.FindObjectsOfType<AudioSource>(), a => Assert.False(a.enabled));

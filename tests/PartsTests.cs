@@ -39,7 +39,7 @@ public class PartsTests
 		Assert.True(skull.mLaunched);
 		Assert.True(skull.GetComponent<Rigidbody2D>().velocity.x < -1f);
 
-		player = Play(2, 98.8f);
+		Play(2, 98.8f);
 		Engine.RunFrames(2);
 		Engine.Press(KeyCode.A);
 		Engine.RunFrames(3);
@@ -139,12 +139,12 @@ public class PartsTests
 		Engine.RunFrames(2);
 
 		player = Play(1, 280, 0.05f, "Level1BossKeyParts");
-		Animator boss = Find("BossDoor").GetComponent<Animator>();
+		Animator bossDoor = Find("BossDoor").GetComponent<Animator>();
 		LevelTests.Walk(KeyCode.RightArrow, 1.2f);
 		Assert.True(player.transform.position.x > 288f);
-		Assert.Single(boss.triggersSet, "Open");
-		Assert.Single(boss.triggersSet, "Close");
-		Assert.True(boss.GetComponent<BoxCollider2D>().enabled);
+		Assert.Single(bossDoor.triggersSet, "Open");
+		Assert.Single(bossDoor.triggersSet, "Close");
+		Assert.True(bossDoor.GetComponent<BoxCollider2D>().enabled);
 	}
 
 	[Fact]
@@ -222,7 +222,7 @@ public class PartsTests
 	[Fact]
 	public void J21_TutorialTriggerShowsItsTextOnce_XOrEscapeCloses_MobileMarkersShowControls()
 	{
-		Character player = Play(1, 45);
+		Play(1, 45);
 		LevelTests.Walk(KeyCode.RightArrow, 1);
 		Assert.Equal(Language.Get("treasure1DoorTutorial"), InventoryManager.instance.mTutorialText.text);
 		Assert.True(InventoryManager.instance.mTutorialX.GetComponent<Button>().HostClick());
@@ -230,7 +230,7 @@ public class PartsTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(Vector3.zero, InventoryManager.instance.mTutorialBox.transform.localScale);
 
-		player = Play(1, 88);
+		Play(1, 88);
 		Engine.SetKey(KeyCode.RightArrow, true);
 		Engine.RunSeconds(1);
 		Engine.SetKey(KeyCode.RightArrow, false);

@@ -29,14 +29,14 @@ namespace UnityEngine
 		{
 			float v;
 			if (axes.TryGetValue(axisName, out v)) return v;
-			if (axisName == "Horizontal") return Keys(KeyCode.LeftArrow, KeyCode.RightArrow);
-			if (axisName == "Vertical") return Keys(KeyCode.DownArrow, KeyCode.UpArrow);
+			if (axisName == "Horizontal") return KeyAxis(KeyCode.LeftArrow, KeyCode.RightArrow);
+			if (axisName == "Vertical") return KeyAxis(KeyCode.DownArrow, KeyCode.UpArrow);
 			return 0f;
 		}
 
 		public static bool GetButton(string buttonName) { KeyCode k; return buttons.TryGetValue(buttonName, out k) && held.Contains(k); }
 
-		static float Keys(KeyCode negative, KeyCode positive)
+		static float KeyAxis(KeyCode negative, KeyCode positive)
 		{
 			return (held.Contains(positive) ? 1f : 0f) - (held.Contains(negative) ? 1f : 0f);
 		}
